@@ -1,0 +1,23 @@
+namespace API_RALMEREL.Models.ModelBitacoraDTO
+{
+    public class ResultPruebaLineaDTO
+    {
+        public int id { get; set; }
+
+        public int id_reg_mto { get; set; }
+
+        public int id_bitacora { get; set; }
+
+        public DateTime fecha_creacion { get; set; }
+
+        public DateTime fecha_operacion { get; set; }
+
+        public string num_linea { get; set; }
+
+        public string producto { get; set; }
+
+        public string perdida { get; set; }
+
+        public string resultado { get; set; }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+namespace API_RALMEREL.Models
+{
+    public partial class clista_c_pregunta
+    {
+        public clista_c_pregunta()
+        {
+            lista_c_respuesta = new HashSet<lista_c_respuesta>();
+        }
+
+        public string id { get; set; } = null!;
+        public string id_view { get; set; } = null!;
+        public string pregunta { get; set; } = null!;
+        public bool? isVisible { get; set; }
+        public int? seccion { get; set; }
+        public string? id_name { get; set; }
+        public int? tipo_titulo { get; set; }
+
+        public virtual ICollection<lista_c_respuesta> lista_c_respuesta { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+#nullable disable
+
+namespace API_RALMEREL.Models
+{
+    public class lista_a_respuesta
+    {
+        public int id { get; set; }
+        public string id_pregunta_a { get; set; }
+        public int respuesta { get; set; }
+        public string descripcion { get; set; }
+        public int id_lista_inspeccion { get; set; }
+
+        public virtual listas_inspeccion id_lista_inspeccionNavigation { get; set; }
+        public virtual clista_a_pregunta id_pregunta_aNavigation { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+#nullable disable
+
+namespace API_RALMEREL.Models
+{
+    public class provedores_certificado
+    {
+        public int id { get; set; }
+        public int id_certificado { get; set; }
+        public string rfc { get; set; }
+        public string razon_social { get; set; }
+        public bool? baja { get; set; }
+
+        public virtual certificado id_certificadoNavigation { get; set; }
+    }
+}
