@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;
-using TipoInspectorDTO = Entidades.TipoInspectorDTO;
 
 namespace API_RALMEREL.Controllers
 {

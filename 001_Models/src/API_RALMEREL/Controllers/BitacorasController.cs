@@ -1,6 +1,5 @@
 using API_RALMEREL.Bitacoras;
 using API_RALMEREL.Helpers;
-using API_RALMEREL.Migrations;
 using API_RALMEREL.Models;
 using API_RALMEREL.Models.ModelBitacoraDTO;
 using AutoMapper;
@@ -15,7 +14,6 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Hosting;
 using Microsoft.IdentityModel.Tokens;
-using Servicios.JwtServices;
 using System;
 using System.Data;
 using System.Linq;

@@ -5,7 +5,6 @@ using Entidades;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
-using Servicios.Dtos;
 using Servicios.Services;
 
 namespace API_RALMEREL.Controllers

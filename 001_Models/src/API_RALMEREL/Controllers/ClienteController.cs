@@ -1,7 +1,5 @@
 using API_RALMEREL.Models;
 using AutoMapper;
-using Datos;
-using Datos.Repositories;
 using DatosMySql.Repositories;
 using Entidades;
 using Entidades.Maper1;

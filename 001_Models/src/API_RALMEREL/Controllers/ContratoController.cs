@@ -1,9 +1,7 @@
 using API_RALMEREL.Models;
-using API_RALMEREL.Services;
 using AutoMapper;
 using DatosMySql.Repositories;
 using Entidades;
-using Entidades.Helpers;
 using Entidades.ModelCertificadoDTO;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -13,7 +11,6 @@ using System;
 using System.Dynamic;
 using System.Linq;
 using System.Threading.Tasks;
-using Entidades.ModelRecepcionDTO;
 using Microsoft.EntityFrameworkCore;
 
 

@@ -1,4 +1,3 @@
-using API_RALMEREL.Controllers.Validations;
 using API_RALMEREL.Models;
 using AutoMapper;
 using DatosMySql.Repositories;
@@ -8,7 +7,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using Serilog;
 using Servicios.Services;
-using static API_RALMEREL.Controllers.Validations.CustomExceptions;
 
 namespace API_RALMEREL.Controllers
 {

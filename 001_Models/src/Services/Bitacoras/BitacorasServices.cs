@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.EntityFrameworkCore;
 using API_RALMEREL.Helpers;
-using API_RALMEREL.Models.apiModels;
 using API_RALMEREL.Models;
 using System.Text.Json;
 using API_RALMEREL.Models.ModelBitacoraDTO;

@@ -1,7 +1,5 @@
 using Dapper;
-using DatosMySql.Services;
 using Entidades;
-using Entidades.ModelDTOGet;
 using MySql.Data.MySqlClient;
 using System;
 using System.Collections.Generic;

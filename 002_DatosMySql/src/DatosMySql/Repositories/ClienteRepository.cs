@@ -1,10 +1,6 @@
 using Dapper;
-using DatosMySql.Services;
 using Entidades;
 using Entidades.ModelBitacorasDTO;
-using Entidades.ModelDTOGet;
-using Entidades.ModelDTOPost;
-using Entidades.ModelDTOPut;
 using MySql.Data.MySqlClient;
 using System;
 using System.Threading.Tasks;

@@ -1,11 +1,5 @@
-using API_RALMEREL.GeneradorPDF;
 using API_RALMEREL.Models;
-using API_RALMEREL.NotasPDF;
-using API_RALMEREL.Notas;
-using API_RALMEREL.Dtos;
 using AutoMapper;
-using Datos;
-using DatosMySql.Entidades;
 using DatosMySql.Repositories;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Authorization;
