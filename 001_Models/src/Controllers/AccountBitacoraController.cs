@@ -92,7 +92,7 @@ namespace API_RALMEREL.Controllers
                 string nomUser = GetNomUsuarioByHeader();
                 var cuenta = await _context.estacions.FirstOrDefaultAsync(e => e.email_cuenta == nomUser);
                 if (cuenta == null) return BadRequest("ERROR:Error inesperado, no fue posible encontrar informacion del cliente");
-                var cuentaDeserializada = Utils.ConvertirJsonElementADinamico(json);
+                var cuentaDeserializada = JsonToDynamic.ConvertirJsonElementADinamico(json);
                 cuenta.email_notificacion = cuentaDeserializada.email_notificacion;
                 await _context.SaveChangesAsync();
                 return Ok(await GetAccount(nomUser));  //regreso la info cargada

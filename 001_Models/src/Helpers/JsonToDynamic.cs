@@ -5,7 +5,7 @@ namespace API_RALMEREL.Helpers
 {
     class JsonToDynamic
     {
-        public static object ConvertirJsonElementADinamico(JsonElement jsonElement)
+        public static dynamic ConvertirJsonElementADinamico(JsonElement jsonElement)
         {
             switch (jsonElement.ValueKind)
             {

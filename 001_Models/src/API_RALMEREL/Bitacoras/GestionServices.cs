@@ -80,7 +80,7 @@ namespace API_RALMEREL.Bitacoras
                                             b.firma_chofer,
                                             b.observaciones,
                                             b.firma_autoriza,
-                                            b.bita_recepcion_producto_detalles.Select(d => new { 
+                                            bita_recepcion_producto_detalles = b.bita_recepcion_producto_detalles.Select(d => new { 
                                                 d.id,
                                                 d.id_recepcion,
                                                 d.id_producto,
@@ -121,7 +121,7 @@ namespace API_RALMEREL.Bitacoras
                                         b.firma_chofer,
                                         b.observaciones,
                                         b.firma_autoriza,
-                                        b.bita_recepcion_producto_detalles.Select(d => new {
+                                        bita_recepcion_producto_detalles = b.bita_recepcion_producto_detalles.Select(d => new {
                                             d.id,
                                             d.id_recepcion,
                                             d.id_producto,
@@ -157,7 +157,7 @@ namespace API_RALMEREL.Bitacoras
                                         b.firma_realiza,
                                         b.nombre_supervisa,
                                         b.firma_supervisa,
-                                        b.bita_dispensario_detalles.Select(d => new
+                                        bita_dispensario_detalles = b.bita_dispensario_detalles.Select(d => new
                                         {
                                             d.id,
                                             d.id_reg_dispensario,
@@ -193,7 +193,7 @@ namespace API_RALMEREL.Bitacoras
                                         b.firma_realiza,
                                         b.nombre_supervisa,
                                         b.firma_supervisa,
-                                        b.bita_dispensario_detalles.Select(d => new
+                                        bita_dispensario_detalles = b.bita_dispensario_detalles.Select(d => new
                                         {
                                             d.id,
                                             d.id_reg_dispensario,

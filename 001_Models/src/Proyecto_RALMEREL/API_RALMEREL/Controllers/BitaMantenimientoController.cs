@@ -1,5 +1,6 @@
 using API_RALMEREL.Bitacoras;
 using API_RALMEREL.Models;
+using ModelBitacoraDTO = API_RALMEREL.Models.ModelBitacoraDTO;
 using AutoMapper;
 using DatosMySql.Repositories;
 using Microsoft.AspNetCore.Authorization;

@@ -18,7 +18,7 @@ namespace API_RALMEREL.Bitacoras
         /*Private Methods */
         private async Task<int> GetNextFolio(int idBitacora, int idEstacion)
         {
-            var folio = await _context.bita_reg_limpieza_varias.Where(b => b.id_estacion == idEstacion && b.id_bitacora == idBitacora).MaxAsync(v => v.folio);
+            var folio = await _context.bita_reg_limpieza_varias.Where(b => b.id_estacion == idEstacion && b.id_bitacora == idBitacora).MaxAsync(v => (int?)v.folio);
 
             return (folio ?? 0) + 1;
         }

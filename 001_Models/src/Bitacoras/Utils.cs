@@ -1,0 +1,51 @@
+using SkiaSharp;
+using System.Globalization;
+using System.Text.Json;
+
+namespace API_RALMEREL.Bitacoras
+{
+    public static class Utils
+    {
+        private static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions(JsonSerializerDefaults.Web);
+
+        public static T ConvertJsonElementToModel<T>(JsonElement json)
+        {
+            return JsonSerializer.Deserialize<T>(json.GetRawText(), jsonOptions)!;
+        }
+
+        public static byte[]? ConvertFormFileToByte(IFormFile? file)
+        {
+            if (file == null) return null;
+            using var memoryStream = new MemoryStream();
+            file.CopyTo(memoryStream);
+            return memoryStream.ToArray();
+        }
+
+        public static byte[] ConvertBase64ToByte(string base64)
+        {
+            int coma = base64.IndexOf(',');
+            return Convert.FromBase64String(coma >= 0 ? base64[(coma + 1)..] : base64);
+        }
+
+        public static TimeOnly? ConvertStringToTimeOnly(string? hora)
+        {
+            return string.IsNullOrEmpty(hora) ? null : TimeOnly.Parse(hora, CultureInfo.InvariantCulture);
+        }
+
+        public static byte[] ResizeImagen(byte[] imagen)
+        {
+            const int anchoMaximo = 400;
+            using var original = SKBitmap.Decode(imagen) ?? throw new Exception("ERROR: el archivo no es una imagen válida.");
+            if (original.Width <= anchoMaximo) return imagen;
+            var info = new SKImageInfo(anchoMaximo, original.Height * anchoMaximo / original.Width);
+            using var redimensionada = original.Resize(info, new SKSamplingOptions(SKFilterMode.Linear));
+            using var data = redimensionada.Encode(SKEncodedImageFormat.Png, 100);
+            return data.ToArray();
+        }
+
+        public static Task<string> GetTemplateString(string nombre)
+        {
+            return File.ReadAllTextAsync(Path.Combine(AppContext.BaseDirectory, "Templates", nombre + ".html"));
+        }
+    }
+}

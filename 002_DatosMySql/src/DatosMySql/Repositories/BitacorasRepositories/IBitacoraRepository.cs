@@ -1,0 +1,5 @@
+namespace DatosMySql.Repositories.BitacorasRepositories;
+
+public interface IBitacoraRepository
+{
+}

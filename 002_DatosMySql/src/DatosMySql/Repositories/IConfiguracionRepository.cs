@@ -1,0 +1,5 @@
+namespace DatosMySql.Repositories;
+
+public interface IConfiguracionRepository
+{
+}
