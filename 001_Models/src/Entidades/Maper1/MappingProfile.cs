@@ -9,7 +9,7 @@ public class MappingProfile : Profile
     public MappingProfile()
     {
         CreateMap<usuario, Usuario>();
-        CreateMap<usuario, UsuarioNewDTO>().ForMember(d => d.password, o => o.Ignore());
+        CreateMap<usuario, UsuarioNewDTO>();
         CreateMap<UsuarioNewDTO, usuario>();
         CreateMap<ClienteNewDTO, cliente>();
         CreateMap<cliente, ClienteDTO>();
