@@ -68,7 +68,7 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("ERROR:Formato de contraseña incorrecto, La contraseña debe de contener al menos 1 Mayuscula, 1 Número y al menos 8 caracteres y como maximo 20");
                 }
                 //Si pasa la validacion se encripta la contraseña
-                userDTO.password = Encrypt.EncryptString(userDTO.password, keyEncrypt);
+                userDTO.password = Encrypt.GetSHA1(userDTO.password);
                 //Se valida que el nom usuario y correo no se repitan, ya que es un campo unique en db
                 var user = await _context.usuarios.Where(u => u.nom_usuario.ToLower() == userDTO.nom_usuario.ToLower() || u.email.ToLower() == userDTO.email.ToLower()).FirstOrDefaultAsync();
 
@@ -171,7 +171,7 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("ERROR:Formato de contraseña incorrecto, La contraseña debe de contener al menos 1 Mayuscula, 1 Número y al menos 8 caracteres y como maximo 20"); //Si no pasa la validacion se envia mensaje de error.
                 }
                 var usuario = await _context.usuarios.Where(u => u.nom_usuario.ToLower() == userDTO.nom_usuario.ToLower() && u.email.ToLower() == userDTO.email.ToLower()).FirstOrDefaultAsync();
-                var pass = Encrypt.EncryptString(userDTO.password, keyEncrypt);
+                var pass = Encrypt.GetSHA1(userDTO.password);
                 if (string.IsNullOrEmpty(pass))
                 {
                     return BadRequest("ERROR:Error inesperado no fue posible cambiar el password, vuelve a intentarlo y si el error persiste reporta a soporte");
