@@ -312,7 +312,23 @@ namespace API_RALMEREL.Controllers
         {
             try
             {
-                return Ok();
+                equipo_prog_certificado existe = await _context.equipo_prog_certificados
+                    .Where(p => p.id == eDTO.id && p.id_certificado == eDTO.id_certificado && p.baja == false)
+                    .FirstOrDefaultAsync();
+
+                if (existe == null)
+                {
+                    return BadRequest("ERROR:Datos Invalidos, no fue posible encontrar el Item.");
+                }
+
+                existe.baja = true;
+                await _context.SaveChangesAsync();
+
+                var equipos = await _context.equipo_prog_certificados.AsNoTracking()
+                    .Where(p => p.id_certificado == existe.id_certificado && p.baja == false)
+                    .ToArrayAsync();
+
+                return Ok(equipos);
             }
             catch (Exception e)
             {
@@ -387,7 +403,23 @@ namespace API_RALMEREL.Controllers
         {
             try
             {
-                return Ok();
+                normatividad_certificado existe = await _context.normatividad_certificados
+                    .Where(n => n.id_certificado == nDTO.id_certificado && n.normativa == nDTO.normativa && n.baja == false)
+                    .FirstOrDefaultAsync();
+
+                if (existe == null)
+                {
+                    return BadRequest("ERROR:Datos Invalidos, no fue posible encontrar el Item.");
+                }
+
+                existe.baja = true;
+                await _context.SaveChangesAsync();
+
+                var normatividad = await _context.normatividad_certificados.AsNoTracking()
+                    .Where(n => n.id_certificado == existe.id_certificado && n.baja == false)
+                    .ToArrayAsync();
+
+                return Ok(normatividad);
             }
             catch (Exception e)
             {
