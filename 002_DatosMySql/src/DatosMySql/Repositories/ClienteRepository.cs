@@ -116,14 +116,14 @@ public class ClienteRepository : IClienteRepository
     public async Task<int> GetNextIDClasificacion()
     {
         using var db = dbConnection();
-        var sql = "SELECT MAX(id) + 1 AS id FROM cequipo_clasificacion;";
+        var sql = "SELECT IFNULL(MAX(id), 0) + 1 AS id FROM cequipo_clasificacion;";
         return await db.QuerySingleAsync<int>(sql);
     }
 
     public async Task<int> GetNextIDTipoEquipo()
     {
         using var db = dbConnection();
-        var sql = "SELECT MAX(id) + 1 AS id FROM cequipo_tipo;";
+        var sql = "SELECT IFNULL(MAX(id), 0) + 1 AS id FROM cequipo_tipo;";
         return await db.QuerySingleAsync<int>(sql);
     }
 
