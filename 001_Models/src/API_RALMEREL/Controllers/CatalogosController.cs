@@ -17,6 +17,7 @@ namespace API_RALMEREL.Controllers
         readonly IClienteService _clienteService;
         readonly IMapper _mapper;
         private readonly renlanix_ralmerel_certificadoContext _context;
+        readonly IConfiguration _config;
 
         public CatalogosController(IConfiguration config, 
             IClienteRepository clienteRepository,
@@ -26,6 +27,7 @@ namespace API_RALMEREL.Controllers
             _clienteService = new ClienteService(clienteRepository);
             _mapper = mapper;
             _context = context;
+            _config = config;
         }
 
         [HttpGet("getInspector")]
@@ -60,7 +62,7 @@ namespace API_RALMEREL.Controllers
                 {                    
                     client.DefaultRequestHeaders.Add("Accept", "application/json");
                     client.DefaultRequestHeaders.Add("APIKEY", "YOUR_DIPOMEX_API_KEY");
-                    var url = $"https://api.tau.com.mx/dipomex/v1/codigo_postal?cp={cp}";
+                    var url = $"{_config["Dipomex:Url"]}/codigo_postal?cp={cp}";
                     HttpResponseMessage response = await client.GetAsync(url);
 
                     var result = await response.Content.ReadAsStringAsync();
