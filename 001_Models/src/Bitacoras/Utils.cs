@@ -35,7 +35,8 @@ namespace API_RALMEREL.Bitacoras
         public static byte[] ResizeImagen(byte[] imagen)
         {
             const int anchoMaximo = 400;
-            using var original = SKBitmap.Decode(imagen) ?? throw new Exception("ERROR: el archivo no es una imagen válida.");
+            using var codec = SKCodec.Create(new MemoryStream(imagen)) ?? throw new Exception("ERROR: el archivo no es una imagen válida.");
+            using var original = SKBitmap.Decode(codec);
             if (original.Width <= anchoMaximo) return imagen;
             var info = new SKImageInfo(anchoMaximo, original.Height * anchoMaximo / original.Width);
             using var redimensionada = original.Resize(info, new SKSamplingOptions(SKFilterMode.Linear));
