@@ -137,6 +137,7 @@ namespace API_RALMEREL.Bitacoras
 
             model.id_estacion = idEstacion;
             model.folio = await GetNextFolio(model.id_bitacora, idEstacion);
+            model.fecha_creacion = DateTime.Now;
             model.modificacion = DateTime.Now;
             _context.bita_reg_limpieza_varias.Add(model);
 
