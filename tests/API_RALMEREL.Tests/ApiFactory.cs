@@ -22,6 +22,9 @@ public class ApiFactory : WebApplicationFactory<Program>
         builder.UseSetting("ConnectionStrings:MySqlConnectionRalmerel", ConnectionString);
     }
 
+    // A real 1x1 PNG, for signatures and logos.
+    public static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
+
     public static MySqlConnection Db() => new(ConnectionString);
 
     public async Task<HttpClient> Login(string user = "admin", string password = "Ralmerel2026")

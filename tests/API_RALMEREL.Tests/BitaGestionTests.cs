@@ -8,8 +8,7 @@ namespace API_RALMEREL.Tests;
 [Collection("api")]
 public class BitaGestionTests(ApiFactory api)
 {
-    static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==");
-    static readonly string Firma = "data:image/png;base64," + Convert.ToBase64String(Png);
+    static readonly string Firma = "data:image/png;base64," + Convert.ToBase64String(ApiFactory.Png);
 
     static async Task Bitacora(int id, string nombre)
     {
@@ -45,7 +44,7 @@ public class BitaGestionTests(ApiFactory api)
             { new StringContent(idDet.ToString()), "id" }, { new StringContent(idReg.ToString()), "id_act_precio" },
             { new StringContent("CRE-001"), "folio_cre" }, { new StringContent("2026-03-01"), "fecha_act" },
             { new StringContent("23.45"), "precio_regular" }, { new StringContent("25.10"), "precio_prem" },
-            { new StringContent("26.90"), "precio_diesel" }, { new ByteArrayContent(Png), "firma_autoriza", "firma.png" },
+            { new StringContent("26.90"), "precio_diesel" }, { new ByteArrayContent(ApiFactory.Png), "firma_autoriza", "firma.png" },
         };
         var act = await Json(await client.PostAsync("api/BitaGestion/updatePrecio", form));
         var det = act.GetProperty("bita_actualiza_precio_detalles").EnumerateArray().Single(d => d.GetProperty("id").GetInt32() == idDet);
@@ -58,7 +57,7 @@ public class BitaGestionTests(ApiFactory api)
         var fila = await db.QuerySingleAsync("SELECT folio_cre, precio_diesel, firma_autoriza, fecha_act FROM bita_actualiza_precio_detalle WHERE id = @idDet", new { idDet });
         Assert.Equal("CRE-001", (string)fila.folio_cre);
         Assert.Equal(26.90m, (decimal)fila.precio_diesel);
-        Assert.Equal(Png, (byte[])fila.firma_autoriza);
+        Assert.Equal(ApiFactory.Png, (byte[])fila.firma_autoriza);
         Assert.Equal(new DateTime(2026, 3, 1), (DateTime)fila.fecha_act);
         Assert.Equal(30, await db.ExecuteScalarAsync<int>("SELECT COUNT(*) FROM bita_actualiza_precio_detalle d JOIN bita_actualiza_precio p ON p.id = d.id_act_precio WHERE p.id_estacion = @idEstacion", new { idEstacion }));
     }
@@ -120,7 +119,7 @@ public class BitaGestionTests(ApiFactory api)
         var tabla = await Json(await client.GetAsync("api/BitaGestion/getTablaRecepcionDescargaProducto/3701"));
         Assert.Equal(new[] { 2, 1 }, tabla.EnumerateArray().Select(t => t.GetProperty("folio").GetInt32()));
         var fila = await db.QuerySingleAsync("SELECT guantes, calzas, num_sello_2, firma_chofer, firma_autoriza FROM bita_recepcion_producto WHERE id = @id", new { id });
-        Assert.Equal(Png, (byte[])fila.firma_chofer);
+        Assert.Equal(ApiFactory.Png, (byte[])fila.firma_chofer);
         Assert.Null(fila.firma_autoriza);
         Assert.Equal("S-101", (string)fila.num_sello_2);
         Assert.Equal(new[] { "08:00:00|20000", "09:00:00|10000" }, await db.QueryAsync<string>("SELECT CONCAT(hora_inicio, '|', litros) FROM bita_recepcion_producto_detalle WHERE id_recepcion = @id ORDER BY hora_inicio", new { id }));
@@ -152,7 +151,7 @@ public class BitaGestionTests(ApiFactory api)
         Assert.Equal(new[] { 2, 1 }, tabla.EnumerateArray().Select(t => t.GetProperty("folio").GetInt32()));
         using var db = ApiFactory.Db();
         var fila = await db.QuerySingleAsync("SELECT firma_realiza, firma_supervisa, fecha_operacion FROM bita_dispensario WHERE id = @id", new { id });
-        Assert.Equal(Png, (byte[])fila.firma_supervisa);
+        Assert.Equal(ApiFactory.Png, (byte[])fila.firma_supervisa);
         Assert.Equal(new DateTime(2026, 3, 2, 10, 0, 0), (DateTime)fila.fecha_operacion);
         Assert.Equal(new[] { "2|10:30:00", "3|11:00:00" }, await db.QueryAsync<string>("SELECT CONCAT(posicion_carga, '|', hora_inicio) FROM bita_dispensario_detalle WHERE id_reg_dispensario = @id ORDER BY posicion_carga", new { id }));
     }

@@ -9,7 +9,7 @@ namespace API_RALMEREL.Tests.BitacorasEstacion;
 public class BitaInstruccionTrabajoTests(ApiFactory api)
 {
     const string R = "api/BitaInstruccionTrabajo/";
-    static object Registro(int id, params object[] resp) => new { id, fecha_operacion = "2026-03-02T08:00:00", hora_inicio = "08:00", hora_fin = "09:30", realizado_por = "Pedro", firma_realiza = "data:image/png;base64," + Convert.ToBase64String(Bita.Png), supervisado_por = "Ana", firma_supervisa = Convert.ToBase64String(Bita.Png), bita_resp_IT_MTOs = resp };
+    static object Registro(int id, params object[] resp) => new { id, fecha_operacion = "2026-03-02T08:00:00", hora_inicio = "08:00", hora_fin = "09:30", realizado_por = "Pedro", firma_realiza = "data:image/png;base64," + Convert.ToBase64String(ApiFactory.Png), supervisado_por = "Ana", firma_supervisa = Convert.ToBase64String(ApiFactory.Png), bita_resp_IT_MTOs = resp };
     static object Resp(int id, string pregunta, string respuesta, string? libre = null) => new { id, id_pregunta_ITMTO = pregunta, respuesta, pregunta_libre = libre };
 
     [Fact]
@@ -39,12 +39,12 @@ public class BitaInstruccionTrabajoTests(ApiFactory api)
         Assert.Equal([2, 1], (await c.GetAsync(R + "getTablaBitacora/4104").Json()).Cada(r => r.I("folio")));
         var leida = await c.GetAsync(R + $"getBitacoraByID/{id2}").Json();
         Assert.Equal(["OK", "Falla"], leida.GetProperty("bita_resp_IT_MTOs").Cada(r => r.S("respuesta")));
-        Assert.Equal(Bita.Png, leida.GetProperty("firma_realiza").GetBytesFromBase64());
+        Assert.Equal(ApiFactory.Png, leida.GetProperty("firma_realiza").GetBytesFromBase64());
 
         using var db = ApiFactory.Db();
         var filas = await db.QueryAsync<(int, string, string)>("SELECT id_bitacora_reg, id_pregunta_ITMTO, respuesta FROM bita_resp_IT_MTO r JOIN bita_bitacora_reg_IT_MTO b ON b.id = r.id_bitacora_reg WHERE b.id_estacion = @est ORDER BY r.id", new { est });
         Assert.Equal([(id1, "T8-IT-1", "Si"), (id1, "T8-IT-2", "Si"), (id2, "T8-IT-1", "OK"), (id2, "T8-IT-1", "Falla")], filas);
-        Assert.Equal(Bita.Png, await db.ExecuteScalarAsync<byte[]>("SELECT firma_supervisa FROM bita_bitacora_reg_IT_MTO WHERE id = @id1", new { id1 }));
+        Assert.Equal(ApiFactory.Png, await db.ExecuteScalarAsync<byte[]>("SELECT firma_supervisa FROM bita_bitacora_reg_IT_MTO WHERE id = @id1", new { id1 }));
         Assert.Equal(2, await db.ExecuteScalarAsync<int>("SELECT COUNT(*) FROM bita_bitacora_reg_IT_MTO WHERE id_estacion = @est", new { est }));
     }
 

@@ -5,15 +5,14 @@ using Dapper;
 
 namespace API_RALMEREL.Tests.BitacorasEstacion;
 
-// Shared by the station logbook tests (own namespace so its extensions clash with no other file): a real 1x1 PNG signature, forms, catalog rows (ids 4100-4699, questions 'T8-').
+// Shared by the station logbook tests (own namespace so its extensions clash with no other file): forms with PNG signatures, catalog rows (ids 4100-4699, questions 'T8-').
 static class Bita
 {
-    public static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAQAAAC1HAwCAAAAC0lEQVR42mNkYAAAAAYAAjCB0C8AAAAASUVORK5CYII=");
     public static MultipartFormDataContent Form(object campos, params string[] firmas)
     {
         var f = new MultipartFormDataContent();
         foreach (var p in campos.GetType().GetProperties()) f.Add(new StringContent($"{p.GetValue(campos)}"), p.Name);
-        foreach (var k in firmas) f.Add(new ByteArrayContent(Png), k, "firma.png");
+        foreach (var k in firmas) f.Add(new ByteArrayContent(ApiFactory.Png), k, "firma.png");
         return f;
     }
     public static async Task Catalogo(int id, string clasificacion, params string[] preguntas)
@@ -53,11 +52,11 @@ public class BitaLimpiezaTests(ApiFactory api)
         await c.PostAsync(R + "updateBitacora", Bita.Form(datos, "supervisado_por")).Json();
         var leida = await c.GetAsync(R + $"getBitacoraById/{id}").Json();
         Assert.Equal(("Trampa de grasas", "10:30:00"), (leida.S("notas"), leida.S("hora_revision")));
-        Assert.Equal(Bita.Png, leida.GetProperty("supervisado_por").GetBytesFromBase64());
+        Assert.Equal(ApiFactory.Png, leida.GetProperty("supervisado_por").GetBytesFromBase64());
         Assert.Equal([2, 1], (await c.GetAsync(R + "getTablaLimpieza/4100").Json()).Cada(r => r.I("folio")));
 
         Assert.Equal("2 20 kg", await Bita.Db<string>("SELECT CONCAT(folio, ' ', cant_residuo) FROM bita_reg_limpieza_varias WHERE id = @id AND id_estacion = @est", new { id, est }));
-        Assert.Equal(Bita.Png, await Bita.Db<byte[]>("SELECT supervisado_por FROM bita_reg_limpieza_varias WHERE id = @id", new { id }));
+        Assert.Equal(ApiFactory.Png, await Bita.Db<byte[]>("SELECT supervisado_por FROM bita_reg_limpieza_varias WHERE id = @id", new { id }));
     }
 
     [Fact]
@@ -81,11 +80,11 @@ public class BitaLimpiezaTests(ApiFactory api)
         Assert.Equal("08:15:00", firmado[0].GetProperty("dias")[1].S("hora_revision"));
         Assert.Equal("Derrame en isla 2", (await c.GetAsync(R + $"getPeriodoLimpiezaDiario/{id}").Json())[0].S("registro_no_programado"));
         var tabla = await c.GetAsync(R + "getTablaLimpiezaDiario/4101").Json();
-        Assert.Equal(Bita.Png, Assert.Single(tabla.EnumerateArray()).GetProperty("firma_encargado").GetBytesFromBase64());
+        Assert.Equal(ApiFactory.Png, Assert.Single(tabla.EnumerateArray()).GetProperty("firma_encargado").GetBytesFromBase64());
 
         Assert.Equal(1, await Bita.Db<int>("SELECT COUNT(*) FROM bita_reg_limpieza_varias WHERE id_estacion = @est", new { est }));
         Assert.Equal("14 1", await Bita.Db<string>("SELECT CONCAT(COUNT(*), ' ', SUM(r.respuesta)) FROM bita_resp_lim_diario r JOIN bita_dias_limpieza d ON d.id = r.id_dia WHERE d.id_reg_limpieza = @id", new { id }));
-        Assert.Equal(Bita.Png, await Bita.Db<byte[]>("SELECT supervisado FROM bita_dias_limpieza WHERE id = @dia", new { dia }));
-        Assert.Equal(Bita.Png, await Bita.Db<byte[]>("SELECT firma_encargado FROM bita_reg_limpieza_varias WHERE id = @id", new { id }));
+        Assert.Equal(ApiFactory.Png, await Bita.Db<byte[]>("SELECT supervisado FROM bita_dias_limpieza WHERE id = @dia", new { dia }));
+        Assert.Equal(ApiFactory.Png, await Bita.Db<byte[]>("SELECT firma_encargado FROM bita_reg_limpieza_varias WHERE id = @id", new { id }));
     }
 }

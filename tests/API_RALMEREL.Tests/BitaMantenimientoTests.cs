@@ -22,11 +22,11 @@ public class BitaMantenimientoTests(ApiFactory api)
         await c.PostAsync(R + "updateMtoRegistro", Bita.Form(datos, "supervisado_por", "firma_realiza", "firma_supervisa")).Json();
         var leida = await c.GetAsync(R + $"getBitacoraById/{id}").Json();
         Assert.Equal(("Cambio de filtros", "11:30:00"), (leida.S("notas"), leida.S("hora_final")));
-        Assert.Equal(Bita.Png, leida.GetProperty("firma_supervisa").GetBytesFromBase64());
+        Assert.Equal(ApiFactory.Png, leida.GetProperty("firma_supervisa").GetBytesFromBase64());
         Assert.Equal([2, 1], (await c.GetAsync(R + "getTablaMto/4102").Json()).Cada(r => r.I("folio")));
 
         Assert.Equal("2 Pedro", await Bita.Db<string>("SELECT CONCAT(folio, ' ', nombre_realiza) FROM bita_reg_mto WHERE id = @id AND id_estacion = @est", new { id, est }));
-        Assert.Equal(Bita.Png, await Bita.Db<byte[]>("SELECT supervisado_por FROM bita_reg_mto WHERE id = @id", new { id }));
+        Assert.Equal(ApiFactory.Png, await Bita.Db<byte[]>("SELECT supervisado_por FROM bita_reg_mto WHERE id = @id", new { id }));
         Assert.Equal(0, await Bita.Db<int>("SELECT COUNT(*) FROM bita_reg_mto WHERE id_bitacora = 4104", new { }));
     }
 
@@ -49,7 +49,7 @@ public class BitaMantenimientoTests(ApiFactory api)
 
         Assert.Equal("INF-2 Magna 40000", await Bita.Db<string>(@"SELECT CONCAT(h.informe, ' ', l.producto, ' ', t.capacidad) FROM bita_resul_herme h
             JOIN bita_resul_linea l ON l.id_reg_mto = h.id_reg_mto JOIN bita_resul_tanque t ON t.id_reg_mto = h.id_reg_mto WHERE h.id_reg_mto = @id", new { id }));
-        Assert.Equal(Bita.Png, await Bita.Db<byte[]>("SELECT firma_responsable FROM bita_resul_herme WHERE id_reg_mto = @id", new { id }));
+        Assert.Equal(ApiFactory.Png, await Bita.Db<byte[]>("SELECT firma_responsable FROM bita_resul_herme WHERE id_reg_mto = @id", new { id }));
     }
 
     [Fact]
@@ -73,6 +73,6 @@ public class BitaMantenimientoTests(ApiFactory api)
         Assert.Equal(("Calibración", "Botas"), (leida.S("desc_actividad"), leida.GetProperty("bita_cpreg_mto_preventivos")[0].S("otro")));
 
         Assert.Equal("1 1 Botas", await Bita.Db<string>("SELECT CONCAT(casco, ' ', guante, ' ', otro) FROM bita_cpreg_mto_preventivo WHERE id_reg_mto = @id", new { id }));
-        Assert.Equal(Bita.Png, await Bita.Db<byte[]>("SELECT firma_supervisa FROM bita_reg_mto WHERE id = @id", new { id }));
+        Assert.Equal(ApiFactory.Png, await Bita.Db<byte[]>("SELECT firma_supervisa FROM bita_reg_mto WHERE id = @id", new { id }));
     }
 }
