@@ -1,3 +1,4 @@
+using System.Net;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Runtime.CompilerServices;
@@ -74,6 +75,18 @@ public class ApiFactory : WebApplicationFactory<Program>
         var idEstacion = await db.ExecuteScalarAsync<int>(@"INSERT INTO estacion (rfc_cliente, nombre_estacion, cp, baja) VALUES (@rfc, 'Estación de Prueba', '76000', 0);
             SELECT LAST_INSERT_ID();", new { rfc });
         return (credencial, rfc, idEstacion);
+    }
+}
+
+public static class Respuestas
+{
+    // Asserts the status (showing the body when it differs) and reads the body as JSON; a plain-text answer as a JSON string.
+    public static async Task<JsonElement> Json(this Task<HttpResponseMessage> peticion, HttpStatusCode esperado = HttpStatusCode.OK)
+    {
+        var resp = await peticion;
+        var texto = await resp.Content.ReadAsStringAsync();
+        Assert.True(resp.StatusCode == esperado, texto);
+        return texto.StartsWith('[') || texto.StartsWith('{') ? JsonDocument.Parse(texto).RootElement : JsonSerializer.SerializeToElement(texto);
     }
 }
 

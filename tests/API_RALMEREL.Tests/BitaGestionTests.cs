@@ -18,20 +18,14 @@ public class BitaGestionTests(ApiFactory api)
 
     async Task<(HttpClient client, int idEstacion)> Estacion() => await api.LoginEstacion(ApiFactory.Unico("g") + "@localhost");
 
-    static async Task<JsonElement> Json(HttpResponseMessage resp)
-    {
-        Assert.Equal(HttpStatusCode.OK, resp.StatusCode);
-        return await resp.Content.ReadFromJsonAsync<JsonElement>();
-    }
-
     [Fact]
     public async Task Actualizacion_de_precios_crea_folios_y_guarda_precio_con_firma()
     {
         await Bitacora(3700, "Actualización de precios");
         var (client, idEstacion) = await Estacion();
         Assert.Equal(HttpStatusCode.BadRequest, (await client.GetAsync("api/BitaGestion/createActualizacionPrecio/0")).StatusCode);
-        var r1 = await Json(await client.GetAsync("api/BitaGestion/createActualizacionPrecio/3700"));
-        var r2 = await Json(await client.GetAsync("api/BitaGestion/createActualizacionPrecio/3700"));
+        var r1 = await client.GetAsync("api/BitaGestion/createActualizacionPrecio/3700").Json();
+        var r2 = await client.GetAsync("api/BitaGestion/createActualizacionPrecio/3700").Json();
         Assert.Equal(1, r1.GetProperty("folio").GetInt32());
         Assert.Equal(2, r2.GetProperty("folio").GetInt32());
         var detalles = r2.GetProperty("bita_actualiza_precio_detalles");
@@ -46,11 +40,11 @@ public class BitaGestionTests(ApiFactory api)
             { new StringContent("23.45"), "precio_regular" }, { new StringContent("25.10"), "precio_prem" },
             { new StringContent("26.90"), "precio_diesel" }, { new ByteArrayContent(ApiFactory.Png), "firma_autoriza", "firma.png" },
         };
-        var act = await Json(await client.PostAsync("api/BitaGestion/updatePrecio", form));
+        var act = await client.PostAsync("api/BitaGestion/updatePrecio", form).Json();
         var det = act.GetProperty("bita_actualiza_precio_detalles").EnumerateArray().Single(d => d.GetProperty("id").GetInt32() == idDet);
         Assert.Equal(23.45m, det.GetProperty("precio_regular").GetDecimal());
 
-        var tabla = await Json(await client.GetAsync("api/BitaGestion/getTablaPrecios/3700"));
+        var tabla = await client.GetAsync("api/BitaGestion/getTablaPrecios/3700").Json();
         Assert.Equal(new[] { 2, 1 }, tabla.EnumerateArray().Select(t => t.GetProperty("folio").GetInt32()));
         Assert.Equal("1 de 15 Completado", tabla[0].GetProperty("totalRegistros").GetString());
         using var db = ApiFactory.Db();
@@ -66,22 +60,22 @@ public class BitaGestionTests(ApiFactory api)
     public async Task Productos_se_agregan_renombran_dan_de_baja_y_reactivan()
     {
         var (client, idEstacion) = await Estacion();
-        await Json(await client.PostAsJsonAsync("api/BitaGestion/insertOrUpdateProducto", new { id = 0, producto = "Magna" }));
-        var todos = await Json(await client.PostAsJsonAsync("api/BitaGestion/insertOrUpdateProducto", new { id = 0, producto = "Diesel" }));
+        await client.PostAsJsonAsync("api/BitaGestion/insertOrUpdateProducto", new { id = 0, producto = "Magna" }).Json();
+        var todos = await client.PostAsJsonAsync("api/BitaGestion/insertOrUpdateProducto", new { id = 0, producto = "Diesel" }).Json();
         Assert.Equal(2, todos.GetArrayLength());
         int magna = todos[0].GetProperty("id").GetInt32(), diesel = todos[1].GetProperty("id").GetInt32();
-        await Json(await client.PostAsJsonAsync("api/BitaGestion/insertOrUpdateProducto", new { id = magna, producto = "Magna 87" }));
-        await Json(await client.PostAsJsonAsync("api/BitaGestion/deleteProducto", new { id = diesel }));
+        await client.PostAsJsonAsync("api/BitaGestion/insertOrUpdateProducto", new { id = magna, producto = "Magna 87" }).Json();
+        await client.PostAsJsonAsync("api/BitaGestion/deleteProducto", new { id = diesel }).Json();
         var malo = await client.PostAsJsonAsync("api/BitaGestion/deleteProducto", new { id = 0 });
         Assert.Equal(HttpStatusCode.BadRequest, malo.StatusCode);
         Assert.Contains("no fue posible eliminar", await malo.Content.ReadAsStringAsync());
 
-        var activos = await Json(await client.GetAsync("api/BitaGestion/getProductoActivo"));
+        var activos = await client.GetAsync("api/BitaGestion/getProductoActivo").Json();
         Assert.Equal("Magna 87", activos.EnumerateArray().Single().GetProperty("producto").GetString());
         using var db = ApiFactory.Db();
         Assert.True(await db.ExecuteScalarAsync<bool>("SELECT baja FROM bita_cproducto WHERE id = @diesel", new { diesel }));
-        await Json(await client.PostAsJsonAsync("api/BitaGestion/activateProducto", new { id = diesel }));
-        Assert.Equal(2, (await Json(await client.GetAsync("api/BitaGestion/getProductoActivo"))).GetArrayLength());
+        await client.PostAsJsonAsync("api/BitaGestion/activateProducto", new { id = diesel }).Json();
+        Assert.Equal(2, (await client.GetAsync("api/BitaGestion/getProductoActivo").Json()).GetArrayLength());
         Assert.Equal(new[] { "Diesel", "Magna 87" }, await db.QueryAsync<string>("SELECT producto FROM bita_cproducto WHERE id_estacion = @idEstacion AND baja = 0 ORDER BY producto", new { idEstacion }));
     }
 
@@ -96,8 +90,8 @@ public class BitaGestionTests(ApiFactory api)
 
         using var db = ApiFactory.Db();
         var prods = (await db.QueryAsync<int>("INSERT INTO bita_cproducto (id_estacion, producto, baja) VALUES (@idEstacion, 'Magna', 0), (@idEstacion, 'Premium', 0); SELECT id FROM bita_cproducto WHERE id_estacion = @idEstacion ORDER BY id;", new { idEstacion })).ToArray();
-        await Json(await client.GetAsync("api/BitaGestion/createRecepcionDescargaProducto/3701"));
-        var reg = await Json(await client.GetAsync("api/BitaGestion/createRecepcionDescargaProducto/3701"));
+        await client.GetAsync("api/BitaGestion/createRecepcionDescargaProducto/3701").Json();
+        var reg = await client.GetAsync("api/BitaGestion/createRecepcionDescargaProducto/3701").Json();
         Assert.Equal(2, reg.GetProperty("folio").GetInt32());
         Assert.False(reg.GetProperty("guantes").GetBoolean());
 
@@ -112,11 +106,11 @@ public class BitaGestionTests(ApiFactory api)
                 new { id_producto = prods[1], litros = "10000", fac_rem = "F-2", hora_inicio = "09:00", hora_fin = "09:30" },
             },
         };
-        var resp = await Json(await client.PostAsJsonAsync("api/BitaGestion/updateRecepcionDescargaProducto", upd));
+        var resp = await client.PostAsJsonAsync("api/BitaGestion/updateRecepcionDescargaProducto", upd).Json();
         Assert.Equal(2, resp.GetProperty("bita_recepcion_producto_detalles").GetArrayLength());
         Assert.Equal("Pedro Gómez", resp.GetProperty("nombre_chofer").GetString());
 
-        var tabla = await Json(await client.GetAsync("api/BitaGestion/getTablaRecepcionDescargaProducto/3701"));
+        var tabla = await client.GetAsync("api/BitaGestion/getTablaRecepcionDescargaProducto/3701").Json();
         Assert.Equal(new[] { 2, 1 }, tabla.EnumerateArray().Select(t => t.GetProperty("folio").GetInt32()));
         var fila = await db.QuerySingleAsync("SELECT guantes, calzas, num_sello_2, firma_chofer, firma_autoriza FROM bita_recepcion_producto WHERE id = @id", new { id });
         Assert.Equal(ApiFactory.Png, (byte[])fila.firma_chofer);
@@ -131,23 +125,23 @@ public class BitaGestionTests(ApiFactory api)
         await Bitacora(3702, "Dispensarios");
         var (client, idEstacion) = await Estacion();
         Assert.Equal(HttpStatusCode.BadRequest, (await client.GetAsync("api/BitaGestion/createDispensario/0")).StatusCode);
-        await Json(await client.GetAsync("api/BitaGestion/createDispensario/3702"));
-        var reg = await Json(await client.GetAsync("api/BitaGestion/createDispensario/3702"));
+        await client.GetAsync("api/BitaGestion/createDispensario/3702").Json();
+        var reg = await client.GetAsync("api/BitaGestion/createDispensario/3702").Json();
         Assert.Equal(2, reg.GetProperty("folio").GetInt32());
 
         var id = reg.GetProperty("id").GetInt32();
         object Upd(params object[] lineas) => new { id, fecha_operacion = "2026-03-02T10:00:00", descripcion_act = "Calibración", nombre_realiza = "Ana", firma_realiza = Firma, nombre_supervisa = "Luis", firma_supervisa = Firma, bita_dispensario_detalles = lineas };
-        var r = await Json(await client.PostAsJsonAsync("api/BitaGestion/updateDispensario", Upd(
+        var r = await client.PostAsJsonAsync("api/BitaGestion/updateDispensario", Upd(
             new { id = 0, num_dispensario = 1, posicion_carga = 1, hora_inicio = "10:00", hora_final = "10:20" },
-            new { id = 0, num_dispensario = 1, posicion_carga = 2, hora_inicio = "10:30", hora_final = "10:50" })));
+            new { id = 0, num_dispensario = 1, posicion_carga = 2, hora_inicio = "10:30", hora_final = "10:50" })).Json();
         var lineas = r.GetProperty("bita_dispensario_detalles");
         Assert.Equal(2, lineas.GetArrayLength());
         var idLinea = lineas[0].GetProperty("id").GetInt32();
-        await Json(await client.PostAsJsonAsync("api/BitaGestion/updateDispensario", Upd(new { id = idLinea, num_dispensario = 1, posicion_carga = 3, hora_inicio = "11:00", hora_final = "11:15" })));
+        await client.PostAsJsonAsync("api/BitaGestion/updateDispensario", Upd(new { id = idLinea, num_dispensario = 1, posicion_carga = 3, hora_inicio = "11:00", hora_final = "11:15" })).Json();
 
-        var uno = await Json(await client.GetAsync($"api/BitaGestion/getDispensario/{id}"));
+        var uno = await client.GetAsync($"api/BitaGestion/getDispensario/{id}").Json();
         Assert.Equal("Calibración", uno.GetProperty("descripcion_act").GetString());
-        var tabla = await Json(await client.GetAsync("api/BitaGestion/getTablaDispensarios/3702"));
+        var tabla = await client.GetAsync("api/BitaGestion/getTablaDispensarios/3702").Json();
         Assert.Equal(new[] { 2, 1 }, tabla.EnumerateArray().Select(t => t.GetProperty("folio").GetInt32()));
         using var db = ApiFactory.Db();
         var fila = await db.QuerySingleAsync("SELECT firma_realiza, firma_supervisa, fecha_operacion FROM bita_dispensario WHERE id = @id", new { id });
@@ -162,11 +156,11 @@ public class BitaGestionTests(ApiFactory api)
         await Bitacora(3702, "Dispensarios");
         var (a, _) = await Estacion();
         var (b, _) = await Estacion();
-        var deA = await Json(await a.GetAsync("api/BitaGestion/createDispensario/3702"));
-        Assert.Equal(1, (await Json(await b.GetAsync("api/BitaGestion/createDispensario/3702"))).GetProperty("folio").GetInt32());
+        var deA = await a.GetAsync("api/BitaGestion/createDispensario/3702").Json();
+        Assert.Equal(1, (await b.GetAsync("api/BitaGestion/createDispensario/3702").Json()).GetProperty("folio").GetInt32());
         Assert.Equal(1, deA.GetProperty("folio").GetInt32());
         var ajeno = await b.GetAsync($"api/BitaGestion/getDispensario/{deA.GetProperty("id").GetInt32()}");
         Assert.Equal(HttpStatusCode.NoContent, ajeno.StatusCode);
-        Assert.Equal(1, (await Json(await b.GetAsync("api/BitaGestion/getTablaDispensarios/3702"))).GetArrayLength());
+        Assert.Equal(1, (await b.GetAsync("api/BitaGestion/getTablaDispensarios/3702").Json()).GetArrayLength());
     }
 }

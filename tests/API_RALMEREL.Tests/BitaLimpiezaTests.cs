@@ -23,12 +23,6 @@ static class Bita
     }
     public static async Task<T> Db<T>(string sql, object p) { using var db = ApiFactory.Db(); return await db.ExecuteScalarAsync<T>(sql, p); }
     public static Task<(HttpClient client, int idEstacion)> Estacion(this ApiFactory api) => api.LoginEstacion(ApiFactory.Unico("t8") + "@localhost");
-    public static async Task<JsonElement> Json(this Task<HttpResponseMessage> r, HttpStatusCode status = HttpStatusCode.OK)
-    {
-        var resp = await r;
-        Assert.True(status == resp.StatusCode, await resp.Content.ReadAsStringAsync());
-        return await resp.Content.ReadFromJsonAsync<JsonElement>();
-    }
     public static int I(this JsonElement e, string p) => e.GetProperty(p).GetInt32();
     public static string? S(this JsonElement e, string p) => e.GetProperty(p).GetString();
     public static IEnumerable<T> Cada<T>(this JsonElement e, Func<JsonElement, T> f) => e.EnumerateArray().Select(f);

@@ -16,12 +16,6 @@ public class BitacorasCuentaTests(ApiFactory api)
         return bmp.Encode(SKEncodedImageFormat.Png, 100).ToArray();
     }
 
-    static async Task<JsonElement> Ok(HttpResponseMessage resp)
-    {
-        Assert.Equal(HttpStatusCode.OK, resp.StatusCode);
-        return await resp.Content.ReadFromJsonAsync<JsonElement>();
-    }
-
     static async Task<string> Texto(Task<HttpResponseMessage> peticion) => await (await peticion).Content.ReadAsStringAsync();
 
     [Fact]
@@ -36,7 +30,7 @@ public class BitacorasCuentaTests(ApiFactory api)
         Assert.Contains(email, await Texto(admin.PostAsJsonAsync("api/Bitacoras/createAccount", cuenta)));
         Assert.Contains("ya existe registrado a la estación: Estación de Prueba", await Texto(admin.PostAsJsonAsync("api/Bitacoras/createAccount", cuenta)));
         string U(string accion) => $"api/Bitacoras/{accion}/{id}/{rfc}";
-        var acc = await Ok(await admin.GetAsync(U("getAccount")));
+        var acc = await admin.GetAsync(U("getAccount")).Json();
         Assert.Equal(email, acc.GetProperty("email_cuenta").GetString());
         Assert.False(acc.GetProperty("isActivate").GetBoolean());
 
@@ -44,12 +38,12 @@ public class BitacorasCuentaTests(ApiFactory api)
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync(U("activateAccount"))).StatusCode);
         Assert.Equal((true, "admin"), await db.QuerySingleAsync<(bool, string)>("SELECT isActivate, usuario_modificacion FROM estacion WHERE id = @id", new { id }));
         Assert.Equal(HttpStatusCode.OK, (await api.CreateClient().GetAsync($"api/Login/loginSistemaBitacoras/{email}/Estacion2026")).StatusCode);
-        var sesion = (await Ok(await admin.GetAsync("api/Bitacoras/getUltimaSesionBitacora"))).EnumerateArray().Single(e => e.GetProperty("rfc_cliente").GetString() == rfc);
+        var sesion = (await admin.GetAsync("api/Bitacoras/getUltimaSesionBitacora").Json()).EnumerateArray().Single(e => e.GetProperty("rfc_cliente").GetString() == rfc);
         Assert.NotEqual(JsonValueKind.Null, sesion.GetProperty("ultima_sesion_bitacora").ValueKind);
 
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync(U("desactivarAccount"))).StatusCode);
         Assert.False(await db.ExecuteScalarAsync<bool>("SELECT isActivate FROM estacion WHERE id = @id", new { id }));
-        var bitacoras = (await Ok(await admin.GetAsync("api/Bitacoras/getBitacoras"))).EnumerateArray().Select(b => b.GetProperty("clave_bita").GetString());
+        var bitacoras = (await admin.GetAsync("api/Bitacoras/getBitacoras").Json()).EnumerateArray().Select(b => b.GetProperty("clave_bita").GetString());
         Assert.Equal(2, bitacoras.Count(c => c is "T6-3000" or "T6-3001"));
     }
 
@@ -76,7 +70,7 @@ public class BitacorasCuentaTests(ApiFactory api)
     {
         var email = ApiFactory.Unico("a") + "@localhost";
         var (client, id) = await api.LoginEstacion(email);
-        var acc = await Ok(await client.GetAsync($"api/AccountBitacora/getAccount/{email}"));
+        var acc = await client.GetAsync($"api/AccountBitacora/getAccount/{email}").Json();
         Assert.Equal("Estación de Prueba", acc.GetProperty("nombre").GetString());
         Assert.Equal(JsonValueKind.Null, acc.GetProperty("logo").ValueKind);
 
@@ -85,10 +79,10 @@ public class BitacorasCuentaTests(ApiFactory api)
         using var db = ApiFactory.Db();
         Assert.True(await db.ExecuteScalarAsync<bool>("SELECT clave = SHA1('Nueva2026X') FROM estacion WHERE id = @id", new { id }));
 
-        var notif = await Ok(await client.PostAsJsonAsync("api/AccountBitacora/updateEmailNotifi", new { email_notificacion = "avisos@localhost" }));
+        var notif = await client.PostAsJsonAsync("api/AccountBitacora/updateEmailNotifi", new { email_notificacion = "avisos@localhost" }).Json();
         Assert.Equal("avisos@localhost", notif.GetProperty("email_notif").GetString());
         var form = new MultipartFormDataContent { { new ByteArrayContent(Png(800, 400)), "imagen", "logo.png" } };
-        var logo = (await Ok(await client.PostAsync("api/AccountBitacora/updateLogo", form))).GetProperty("logo").GetBytesFromBase64();
+        var logo = (await client.PostAsync("api/AccountBitacora/updateLogo", form).Json()).GetProperty("logo").GetBytesFromBase64();
         var (guardado, aviso) = await db.QuerySingleAsync<(byte[], string)>("SELECT logo, email_notificacion FROM estacion WHERE id = @id", new { id });
         Assert.Equal("avisos@localhost", aviso);
         Assert.Equal(logo, guardado);

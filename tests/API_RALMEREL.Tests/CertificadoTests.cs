@@ -31,27 +31,19 @@ public class CertificadoTests(ApiFactory api)
         return (c, sol, (await resp.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("id").GetInt32());
     }
 
-    static async Task<JsonElement> Json(Task<HttpResponseMessage> peticion, HttpStatusCode esperado = HttpStatusCode.OK)
-    {
-        var resp = await peticion;
-        var texto = await resp.Content.ReadAsStringAsync();
-        Assert.True(resp.StatusCode == esperado, texto);
-        return texto.StartsWith('[') || texto.StartsWith('{') ? JsonDocument.Parse(texto).RootElement : JsonSerializer.SerializeToElement(texto);
-    }
-
     [Fact]
     public async Task Un_certificado_se_crea_se_lista_por_estacion_y_guarda_su_resultado()
     {
         var (c, sol, est) = await Orden();
         var folio = ApiFactory.Unico("F");
-        await Json(Crear(c, sol, folio, emision: "2026-03-10"), HttpStatusCode.BadRequest);
-        var cer = await Json(Crear(c, sol, folio));
+        await Crear(c, sol, folio, emision: "2026-03-10").Json(HttpStatusCode.BadRequest);
+        var cer = await Crear(c, sol, folio).Json();
         Assert.Equal(folio, cer.GetProperty("folio_certificado").GetString());
         var id = cer.GetProperty("id").GetInt32();
 
-        var lista = await Json(c.GetAsync($"api/Certificado/getCertificado/{est}"));
+        var lista = await c.GetAsync($"api/Certificado/getCertificado/{est}").Json();
         Assert.Equal(id, Assert.Single(lista.EnumerateArray()).GetProperty("id").GetInt32());
-        Assert.Contains(folio, (await Json(c.GetAsync($"api/Certificado/updateResultadoCertificado/{id}/1"))).GetString());
+        Assert.Contains(folio, (await c.GetAsync($"api/Certificado/updateResultadoCertificado/{id}/1").Json()).GetString());
 
         using var db = ApiFactory.Db();
         var fila = await db.QuerySingleAsync("SELECT id_solicitud, fecha_emision, usuario_modificacion, resultado_certificado_H, id_revision IS NOT NULL rev FROM certificado WHERE folio_certificado = @folio", new { folio });
@@ -63,11 +55,11 @@ public class CertificadoTests(ApiFactory api)
     {
         var (c, sol, _) = await Orden();
         var folio = ApiFactory.Unico("F");
-        await Json(Crear(c, sol, folio));
+        await Crear(c, sol, folio).Json();
         var (_, sinListas, _) = await Orden(listas: false);
-        Assert.Contains("ya existe", (await Json(Crear(c, sol, folio), HttpStatusCode.BadRequest)).GetString());
-        Assert.Contains("listas de inspección", (await Json(Crear(c, sinListas, ApiFactory.Unico("F")), HttpStatusCode.BadRequest)).GetString());
-        Assert.Contains("última verificación", (await Json(Crear(c, sol, ApiFactory.Unico("F"), ultima: "2026-03-20"), HttpStatusCode.BadRequest)).GetString());
+        Assert.Contains("ya existe", (await Crear(c, sol, folio).Json(HttpStatusCode.BadRequest)).GetString());
+        Assert.Contains("listas de inspección", (await Crear(c, sinListas, ApiFactory.Unico("F")).Json(HttpStatusCode.BadRequest)).GetString());
+        Assert.Contains("última verificación", (await Crear(c, sol, ApiFactory.Unico("F"), ultima: "2026-03-20").Json(HttpStatusCode.BadRequest)).GetString());
         using var db = ApiFactory.Db();
         Assert.Equal(1, await db.ExecuteScalarAsync<int>("SELECT COUNT(*) FROM certificado WHERE id_solicitud IN (@sol, @sinListas)", new { sol, sinListas }));
     }
@@ -77,13 +69,13 @@ public class CertificadoTests(ApiFactory api)
     {
         var (c, _, cer) = await Certificado();
         var rfcs = new[] { ApiFactory.Unico("P"), ApiFactory.Unico("Q") };
-        foreach (var rfc in rfcs) await Json(c.PostAsJsonAsync("api/Certificado/insertProveedor", new { id_certificado = cer, rfc = rfc.ToLower(), razon_social = "Proveedor sa" }));
-        await Json(c.PostAsJsonAsync("api/Certificado/insertProveedor", new { id_certificado = cer, rfc = rfcs[0], razon_social = "Otro" }), HttpStatusCode.BadRequest);
-        var lista = await Json(c.GetAsync($"api/Certificado/getProveedores/{cer}"));
+        foreach (var rfc in rfcs) await c.PostAsJsonAsync("api/Certificado/insertProveedor", new { id_certificado = cer, rfc = rfc.ToLower(), razon_social = "Proveedor sa" }).Json();
+        await c.PostAsJsonAsync("api/Certificado/insertProveedor", new { id_certificado = cer, rfc = rfcs[0], razon_social = "Otro" }).Json(HttpStatusCode.BadRequest);
+        var lista = await c.GetAsync($"api/Certificado/getProveedores/{cer}").Json();
         Assert.Equal(rfcs, lista.EnumerateArray().Select(p => p.GetProperty("rfc").GetString()).Order());
         Assert.Equal("PROVEEDOR SA", lista[0].GetProperty("razon_social").GetString());
 
-        var quedan = await Json(c.PostAsJsonAsync("api/Certificado/deleteProveedor", new { id_certificado = cer, rfc = rfcs[0] }));
+        var quedan = await c.PostAsJsonAsync("api/Certificado/deleteProveedor", new { id_certificado = cer, rfc = rfcs[0] }).Json();
         Assert.Equal(rfcs[1], Assert.Single(quedan.EnumerateArray()).GetProperty("rfc").GetString());
         using var db = ApiFactory.Db();
         Assert.Equal(new[] { true, false }, await db.QueryAsync<bool>("SELECT baja FROM provedores_certificado WHERE id_certificado = @cer ORDER BY rfc", new { cer }));
@@ -93,15 +85,15 @@ public class CertificadoTests(ApiFactory api)
     public async Task Los_equipos_y_programas_se_agregan_se_corrigen_y_se_dan_de_baja()
     {
         var (c, _, cer) = await Certificado();
-        await Json(c.PostAsJsonAsync("api/Certificado/insertEquipoProgramas", new[] { new { id = 0, id_certificado = cer, descripcion_equipo = "Consola Gilbarco" }, new { id = 0, id_certificado = cer, descripcion_equipo = "Programa Control v1" } }));
-        var ids = (await Json(c.GetAsync($"api/Certificado/getEquipoProgramas/{cer}"))).EnumerateArray().Select(e => e.GetProperty("id").GetInt32()).Order().ToArray();
+        await c.PostAsJsonAsync("api/Certificado/insertEquipoProgramas", new[] { new { id = 0, id_certificado = cer, descripcion_equipo = "Consola Gilbarco" }, new { id = 0, id_certificado = cer, descripcion_equipo = "Programa Control v1" } }).Json();
+        var ids = (await c.GetAsync($"api/Certificado/getEquipoProgramas/{cer}").Json()).EnumerateArray().Select(e => e.GetProperty("id").GetInt32()).Order().ToArray();
         Assert.Equal(2, ids.Length);
-        Assert.Contains("actualizaron", (await Json(c.PostAsJsonAsync("api/Certificado/insertEquipoProgramas", new[] { new { id = ids[1], id_certificado = cer, descripcion_equipo = "Programa Control v2" } }))).GetString());
+        Assert.Contains("actualizaron", (await c.PostAsJsonAsync("api/Certificado/insertEquipoProgramas", new[] { new { id = ids[1], id_certificado = cer, descripcion_equipo = "Programa Control v2" } }).Json()).GetString());
 
-        var quedan = await Json(c.PostAsJsonAsync("api/Certificado/deleteEquipoProgramas", new { id = ids[0], id_certificado = cer }));
+        var quedan = await c.PostAsJsonAsync("api/Certificado/deleteEquipoProgramas", new { id = ids[0], id_certificado = cer }).Json();
         Assert.Equal("Programa Control v2", Assert.Single(quedan.EnumerateArray()).GetProperty("descripcion_equipo").GetString());
-        await Json(c.PostAsJsonAsync("api/Certificado/deleteEquipoProgramas", new { id = ids[0], id_certificado = cer }), HttpStatusCode.BadRequest);
-        Assert.Equal(ids[1], Assert.Single((await Json(c.GetAsync($"api/Certificado/getEquipoProgramas/{cer}"))).EnumerateArray()).GetProperty("id").GetInt32());
+        await c.PostAsJsonAsync("api/Certificado/deleteEquipoProgramas", new { id = ids[0], id_certificado = cer }).Json(HttpStatusCode.BadRequest);
+        Assert.Equal(ids[1], Assert.Single((await c.GetAsync($"api/Certificado/getEquipoProgramas/{cer}").Json()).EnumerateArray()).GetProperty("id").GetInt32());
         using var db = ApiFactory.Db();
         Assert.Equal(new[] { "Consola Gilbarco|1", "Programa Control v2|0" }, await db.QueryAsync<string>("SELECT CONCAT(descripcion_equipo, '|', baja) FROM equipo_prog_certificado WHERE id_certificado = @cer ORDER BY id", new { cer }));
     }
@@ -111,11 +103,11 @@ public class CertificadoTests(ApiFactory api)
     {
         var (c, _, cer) = await Certificado();
         var normas = new[] { "NOM-005-SCFI-2017", "LINEAMIENTOS CRE" };
-        Assert.Contains("correctamente", (await Json(c.PostAsJsonAsync("api/Certificado/insertNormatividad", normas.Select(n => new { id_certificado = cer, normativa = n })))).GetString());
-        Assert.Equal(normas, (await Json(c.GetAsync($"api/Certificado/getNormatividadCerti/{cer}"))).EnumerateArray().Select(n => n.GetProperty("normativa").GetString()));
+        Assert.Contains("correctamente", (await c.PostAsJsonAsync("api/Certificado/insertNormatividad", normas.Select(n => new { id_certificado = cer, normativa = n })).Json()).GetString());
+        Assert.Equal(normas, (await c.GetAsync($"api/Certificado/getNormatividadCerti/{cer}").Json()).EnumerateArray().Select(n => n.GetProperty("normativa").GetString()));
 
-        await Json(c.PostAsJsonAsync("api/Certificado/deleteNormatividad", new { id_certificado = cer, normativa = "NOM-999" }), HttpStatusCode.BadRequest);
-        var quedan = await Json(c.PostAsJsonAsync("api/Certificado/deleteNormatividad", new { id_certificado = cer, normativa = normas[0] }));
+        await c.PostAsJsonAsync("api/Certificado/deleteNormatividad", new { id_certificado = cer, normativa = "NOM-999" }).Json(HttpStatusCode.BadRequest);
+        var quedan = await c.PostAsJsonAsync("api/Certificado/deleteNormatividad", new { id_certificado = cer, normativa = normas[0] }).Json();
         Assert.Equal(normas[1], Assert.Single(quedan.EnumerateArray()).GetProperty("normativa").GetString());
         using var db = ApiFactory.Db();
         Assert.Equal(new[] { true, false }, await db.QueryAsync<bool>("SELECT baja FROM normatividad_certificado WHERE id_certificado = @cer ORDER BY id", new { cer }));
@@ -135,18 +127,18 @@ public class CertificadoTests(ApiFactory api)
         var (c, _, cer) = await Certificado();
         var req = await Requerimientos();
         var url = $"api/Certificado/insertCumplimientoCerti/{cer}/{req[0]}";
-        var todos = await Json(c.PostAsJsonAsync(url, new[] { new { idCumplimiento = 0, opinion = "favorable", detalle = "Consola" }, new { idCumplimiento = 0, opinion = "favorable", detalle = "Programa" } }));
+        var todos = await c.PostAsJsonAsync(url, new[] { new { idCumplimiento = 0, opinion = "favorable", detalle = "Consola" }, new { idCumplimiento = 0, opinion = "favorable", detalle = "Programa" } }).Json();
         Assert.Equal(new[] { "FAVORABLE", "FAVORABLE" }, todos.EnumerateArray().Select(x => x.GetProperty("opinion").GetString()));
-        await Json(c.PostAsJsonAsync($"api/Certificado/insertCumplimientoCerti/{cer}/{req[1]}", new[] { new { idCumplimiento = 0, opinion = "FAVORABLE", detalle = "Otro" } }));
+        await c.PostAsJsonAsync($"api/Certificado/insertCumplimientoCerti/{cer}/{req[1]}", new[] { new { idCumplimiento = 0, opinion = "FAVORABLE", detalle = "Otro" } }).Json();
 
-        var ids = (await Json(c.GetAsync(url.Replace("insert", "get")))).EnumerateArray().Select(x => x.GetProperty("idCumplimiento").GetInt32()).ToArray();
+        var ids = (await c.GetAsync(url.Replace("insert", "get")).Json()).EnumerateArray().Select(x => x.GetProperty("idCumplimiento").GetInt32()).ToArray();
         Assert.Equal(2, ids.Length);
-        await Json(c.PostAsJsonAsync(url, new[] { new { idCumplimiento = ids[1], opinion = "DESFAVORABLE", detalle = "Programa sin registro" } }));
-        var status = await Json(c.GetAsync($"api/Certificado/getTablaCumplimientoStatus/{cer}"));
+        await c.PostAsJsonAsync(url, new[] { new { idCumplimiento = ids[1], opinion = "DESFAVORABLE", detalle = "Programa sin registro" } }).Json();
+        var status = await c.GetAsync($"api/Certificado/getTablaCumplimientoStatus/{cer}").Json();
         Assert.Equal(req, status.EnumerateArray().Select(x => x.GetProperty("id_requerimiento").GetInt32()).Order());
 
-        await Json(c.PostAsJsonAsync("api/Certificado/deleteCumplimientoCertificado", new { idCumplimiento = 0 }), HttpStatusCode.BadRequest);
-        var quedan = await Json(c.PostAsJsonAsync("api/Certificado/deleteCumplimientoCertificado", new { idCumplimiento = ids[0] }));
+        await c.PostAsJsonAsync("api/Certificado/deleteCumplimientoCertificado", new { idCumplimiento = 0 }).Json(HttpStatusCode.BadRequest);
+        var quedan = await c.PostAsJsonAsync("api/Certificado/deleteCumplimientoCertificado", new { idCumplimiento = ids[0] }).Json();
         Assert.Equal(ids[1], Assert.Single(quedan.EnumerateArray()).GetProperty("idCumplimiento").GetInt32());
         using var db = ApiFactory.Db();
         Assert.Equal(new[] { "DESFAVORABLE|Programa sin registro", "FAVORABLE|Otro" }, await db.QueryAsync<string>("SELECT CONCAT(opinion, '|', detalle) FROM cumplimiento_certificado WHERE id_certificado = @cer ORDER BY id", new { cer }));
@@ -158,16 +150,16 @@ public class CertificadoTests(ApiFactory api)
         var (c, sol, cer) = await Certificado();
         var req = (await Requerimientos())[0];
         var pdf = $"api/Certificado/getCertificadoPDF/{sol}/{cer}";
-        Assert.Contains(" G)", (await Json(c.GetAsync(pdf), HttpStatusCode.BadRequest)).GetString());
+        Assert.Contains(" G)", (await c.GetAsync(pdf).Json(HttpStatusCode.BadRequest)).GetString());
         using var db = ApiFactory.Db();
         await db.ExecuteAsync(@"INSERT INTO cumplimiento_certificado (id_certificado, id_requerimiento, opinion, detalle) VALUES (@cer, @req, 'FAVORABLE', 'Consola');
             INSERT INTO normatividad_certificado (id_certificado, normativa) VALUES (@cer, 'NOM-005'), (@cer, 'LINEAMIENTOS');
             INSERT INTO equipo_prog_certificado (id_certificado, descripcion_equipo) VALUES (@cer, 'Consola'), (@cer, 'Programa');
             INSERT INTO provedores_certificado (id_certificado, rfc, razon_social) VALUES (@cer, 'PRO010101AAA', 'PROVEEDOR SA')", new { cer, req });
-        Assert.Contains(" H)", (await Json(c.GetAsync(pdf), HttpStatusCode.BadRequest)).GetString());
+        Assert.Contains(" H)", (await c.GetAsync(pdf).Json(HttpStatusCode.BadRequest)).GetString());
         await db.ExecuteAsync("UPDATE certificado SET resultado_certificado_H = 1 WHERE id = @cer", new { cer });
 
-        var datos = await Json(c.GetAsync(pdf));
+        var datos = await c.GetAsync(pdf).Json();
         Assert.Equal("Gasolinera de Prueba SA de CV", datos.GetProperty("rs_cliente").GetString());
         Assert.Equal("RALMEREL SA de CV", datos.GetProperty("rs_empresa").GetString());
         Assert.Equal("PRO010101AAA", Assert.Single(datos.GetProperty("proveedores").EnumerateArray()).GetProperty("rfc").GetString());

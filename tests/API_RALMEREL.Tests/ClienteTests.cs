@@ -8,21 +8,14 @@ namespace API_RALMEREL.Tests;
 [Collection("api")]
 public class ClienteTests(ApiFactory api)
 {
-    static async Task<JsonElement> Json(Task<HttpResponseMessage> peticion)
-    {
-        var resp = await peticion;
-        Assert.True(resp.IsSuccessStatusCode, await resp.Content.ReadAsStringAsync());
-        return await resp.Content.ReadFromJsonAsync<JsonElement>();
-    }
-
     static IEnumerable<string?> Campo(JsonElement lista, string campo) => lista.EnumerateArray().Select(e => e.GetProperty(campo).ToString());
 
     // A classification and one type of it, both named nombre; returns (classification id, type id).
     static async Task<(int, int)> TipoEquipo(HttpClient client, string nombre)
     {
-        var clasificaciones = await Json(client.PostAsync($"api/Cliente/insertClasificacion/{nombre}", null));
+        var clasificaciones = await client.PostAsync($"api/Cliente/insertClasificacion/{nombre}", null).Json();
         var idClas = clasificaciones.EnumerateArray().Single(c => c.GetProperty("descripcion").GetString() == nombre).GetProperty("id").GetInt32();
-        var tipos = await Json(client.PostAsJsonAsync("api/Cliente/insertTipo", new { descripcion = nombre, id_clasificacion = idClas }));
+        var tipos = await client.PostAsJsonAsync("api/Cliente/insertTipo", new { descripcion = nombre, id_clasificacion = idClas }).Json();
         var tipo = tipos.EnumerateArray().Single(t => t.GetProperty("tipo").GetString() == nombre);
         Assert.Equal(nombre, tipo.GetProperty("clasificacion").GetString());
         return (idClas, tipo.GetProperty("id").GetInt32());
@@ -33,14 +26,14 @@ public class ClienteTests(ApiFactory api)
     {
         var client = await api.Login();
         var (moral, fisica) = (ApiFactory.Unico("m"), ApiFactory.Unico("f"));
-        var alta = await Json(client.PostAsJsonAsync("api/Cliente/insertCliente", new { rfc = moral, razon_social = "gasolinera norte sa", moral = true, rfc_representante = "repr800101aaa", nombre_representante = "ana ruiz" }));
+        var alta = await client.PostAsJsonAsync("api/Cliente/insertCliente", new { rfc = moral, razon_social = "gasolinera norte sa", moral = true, rfc_representante = "repr800101aaa", nombre_representante = "ana ruiz" }).Json();
         Assert.Equal(moral.ToUpper(), alta.GetProperty("rfc").GetString());
         Assert.Equal("ANA RUIZ", alta.GetProperty("nombre_representante").GetString());
-        await Json(client.PostAsJsonAsync("api/Cliente/insertCliente", new { rfc = fisica, razon_social = "juan pérez", moral = false, nombre_representante = "otro" }));
+        await client.PostAsJsonAsync("api/Cliente/insertCliente", new { rfc = fisica, razon_social = "juan pérez", moral = false, nombre_representante = "otro" }).Json();
         var repetido = await client.PostAsJsonAsync("api/Cliente/insertCliente", new { rfc = moral, razon_social = "otra", moral = false });
         Assert.Equal(HttpStatusCode.BadRequest, repetido.StatusCode);
 
-        var cambio = await Json(client.PostAsJsonAsync("api/Cliente/updateCliente", new { rfc = fisica, razon_social = "juan pérez lópez", moral = false, telefono = "4421234567", cp_fiscal = "76000" }));
+        var cambio = await client.PostAsJsonAsync("api/Cliente/updateCliente", new { rfc = fisica, razon_social = "juan pérez lópez", moral = false, telefono = "4421234567", cp_fiscal = "76000" }).Json();
         Assert.Equal("JUAN PÉREZ LÓPEZ", cambio.GetProperty("razon_social").GetString());
 
         using var db = ApiFactory.Db();
@@ -69,12 +62,12 @@ public class ClienteTests(ApiFactory api)
         var rfc = ApiFactory.Unico("E");
         using var db = ApiFactory.Db();
         await db.ExecuteAsync("INSERT INTO cliente (rfc, razon_social, moral) VALUES (@rfc, 'GASOLINERA SUR', 1)", new { rfc });
-        await Json(client.PostAsJsonAsync("api/Cliente/insertEstacion", new { rfc_cliente = rfc, nombre_estacion = "Estación Norte", cp = "76000", estado = "22" }));
-        var estaciones = await Json(client.PostAsJsonAsync("api/Cliente/insertEstacion", new { rfc_cliente = rfc, nombre_estacion = "Estación Sur", codigo_estacion = "PL/123/EXP/2020" }));
+        await client.PostAsJsonAsync("api/Cliente/insertEstacion", new { rfc_cliente = rfc, nombre_estacion = "Estación Norte", cp = "76000", estado = "22" }).Json();
+        var estaciones = await client.PostAsJsonAsync("api/Cliente/insertEstacion", new { rfc_cliente = rfc, nombre_estacion = "Estación Sur", codigo_estacion = "PL/123/EXP/2020" }).Json();
         Assert.Equal(["Estación Norte", "Estación Sur"], Campo(estaciones, "nombre_estacion"));
         var (norte, sur) = (estaciones[0].GetProperty("id").GetInt32(), estaciones[1].GetProperty("id").GetInt32());
 
-        var cambio = await Json(client.PostAsJsonAsync("api/Cliente/updateEstacion", new { id = sur, rfc_cliente = rfc, nombre_estacion = "Estación Sur II", telefono = "4420000000" }));
+        var cambio = await client.PostAsJsonAsync("api/Cliente/updateEstacion", new { id = sur, rfc_cliente = rfc, nombre_estacion = "Estación Sur II", telefono = "4420000000" }).Json();
         Assert.Equal("Estación Sur II", cambio.GetProperty("nombre_estacion").GetString());
         Assert.Equal(("Estación Sur II", "4420000000", (string?)null), await db.QuerySingleAsync<(string, string, string?)>("SELECT nombre_estacion, telefono, codigo_estacion FROM estacion WHERE id = @sur", new { sur }));
 
@@ -112,7 +105,7 @@ public class ClienteTests(ApiFactory api)
         Assert.Equal([("S-1", true), ("S-2B", false)], await db.QueryAsync<(string, bool)>("SELECT nserie, baja FROM equipos_detalle WHERE id_estacion = @idEstacion ORDER BY id", new { idEstacion }));
 
         var orden = ApiFactory.Unico("OS");
-        var solicitud = await Json(client.PostAsJsonAsync("api/SolicitudServicio/insertSolicitudServicio", new { num_orden_servicio = orden, id_estacion = idEstacion, clave_inspector = credencial, fecha_solicitud = "2026-12-01", nom_usuario = "admin" }));
+        var solicitud = await client.PostAsJsonAsync("api/SolicitudServicio/insertSolicitudServicio", new { num_orden_servicio = orden, id_estacion = idEstacion, clave_inspector = credencial, fecha_solicitud = "2026-12-01", nom_usuario = "admin" }).Json();
         var deLaOrden = await client.GetFromJsonAsync<JsonElement>($"api/Cliente/getEquiposBySolicitud/{solicitud.GetProperty("id").GetInt32()}");
         Assert.Contains("Dispensario S-2B", Campo(deLaOrden, "descripcion_equipo"));
     }
@@ -126,22 +119,22 @@ public class ClienteTests(ApiFactory api)
         Assert.Equal(HttpStatusCode.BadRequest, (await client.PostAsync($"api/Cliente/insertClasificacion/{nombre}", null)).StatusCode);
         using var db = ApiFactory.Db();
         Assert.Equal((nombre, false, idClas), await db.QuerySingleAsync<(string, bool, int)>("SELECT descripcion, baja, id_clasificacion FROM cequipo_tipo WHERE id = @idTipo", new { idTipo }));
-        await Json(client.GetAsync($"api/Cliente/deleteClasificacion/{idClas}"));
+        await client.GetAsync($"api/Cliente/deleteClasificacion/{idClas}").Json();
         Assert.True(await db.ExecuteScalarAsync<bool>("SELECT baja FROM cequipo_clasificacion WHERE id = @idClas", new { idClas }));
-        await Json(client.GetAsync($"api/Cliente/enableClasificacion/{idClas}"));
+        await client.GetAsync($"api/Cliente/enableClasificacion/{idClas}").Json();
         Assert.False(await db.ExecuteScalarAsync<bool>("SELECT baja FROM cequipo_clasificacion WHERE id = @idClas", new { idClas }));
         Assert.Equal([idTipo.ToString()], Campo(await client.GetFromJsonAsync<JsonElement>($"api/Cliente/getTipoEquipo/{idClas}"), "id"));
-        await Json(client.GetAsync($"api/Cliente/deleteTipo/{idTipo}"));
+        await client.GetAsync($"api/Cliente/deleteTipo/{idTipo}").Json();
         Assert.True(await db.ExecuteScalarAsync<bool>("SELECT baja FROM cequipo_tipo WHERE id = @idTipo", new { idTipo }));
-        await Json(client.GetAsync($"api/Cliente/enableTipo/{idTipo}"));
+        await client.GetAsync($"api/Cliente/enableTipo/{idTipo}").Json();
 
         var ids = new List<int>();
         foreach (var marca in new[] { "Veeder-Root", "Franklin" })
-            ids.Add((await Json(client.PostAsJsonAsync("api/Cliente/insertEquipoCreate", new { id_tipo = idTipo, descripcion = "Consola " + nombre, marca, version_interfas = "1.0" }))).GetProperty("id").GetInt32());
+            ids.Add((await client.PostAsJsonAsync("api/Cliente/insertEquipoCreate", new { id_tipo = idTipo, descripcion = "Consola " + nombre, marca, version_interfas = "1.0" }).Json()).GetProperty("id").GetInt32());
         Assert.Equal(["Veeder-Root", "Franklin"], Campo(await client.GetFromJsonAsync<JsonElement>($"api/Cliente/getEquiposFilter/{idTipo}"), "marca"));
-        var cambio = await Json(client.PostAsJsonAsync("api/Cliente/updateEquipoCreate", new { id = ids[1], id_tipo = idTipo, descripcion = "Consola " + nombre, marca = "Franklin", modelo = "EVO 550" }));
+        var cambio = await client.PostAsJsonAsync("api/Cliente/updateEquipoCreate", new { id = ids[1], id_tipo = idTipo, descripcion = "Consola " + nombre, marca = "Franklin", modelo = "EVO 550" }).Json();
         Assert.Equal("EVO 550", cambio.GetProperty("modelo").GetString());
-        await Json(client.GetAsync($"api/Cliente/deleteEquipoCreate/{ids[0]}"));
+        await client.GetAsync($"api/Cliente/deleteEquipoCreate/{ids[0]}").Json();
         Assert.Equal([true, false], await db.QueryAsync<bool>("SELECT baja FROM cequipo WHERE id_tipo = @idTipo ORDER BY id", new { idTipo }));
         var programas = await client.GetFromJsonAsync<JsonElement>("api/Cliente/getEquiposProgramas");
         Assert.Equal(["Franklin"], programas.EnumerateArray().Where(e => e.GetProperty("id_tipo").GetInt32() == idTipo).Select(e => e.GetProperty("marca").GetString()));
