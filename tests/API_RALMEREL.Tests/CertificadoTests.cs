@@ -109,8 +109,9 @@ public class CertificadoTests(ApiFactory api)
         await c.PostAsJsonAsync("api/Certificado/deleteNormatividad", new { id_certificado = cer, normativa = "NOM-999" }).Json(HttpStatusCode.BadRequest);
         var quedan = await c.PostAsJsonAsync("api/Certificado/deleteNormatividad", new { id_certificado = cer, normativa = normas[0] }).Json();
         Assert.Equal(normas[1], Assert.Single(quedan.EnumerateArray()).GetProperty("normativa").GetString());
+        Assert.Equal(normas[1], Assert.Single((await c.GetAsync($"api/Certificado/getNormatividadCerti/{cer}").Json()).EnumerateArray()).GetProperty("normativa").GetString());
         using var db = ApiFactory.Db();
-        Assert.Equal(new[] { true, false }, await db.QueryAsync<bool>("SELECT baja FROM normatividad_certificado WHERE id_certificado = @cer ORDER BY id", new { cer }));
+        Assert.Equal(new[] { normas[1] }, await db.QueryAsync<string>("SELECT normativa FROM normatividad_certificado WHERE id_certificado = @cer", new { cer }));
     }
 
     static async Task<int[]> Requerimientos()
@@ -148,14 +149,16 @@ public class CertificadoTests(ApiFactory api)
     public async Task El_pdf_del_certificado_pide_cada_seccion_y_entrega_el_certificado_completo()
     {
         var (c, sol, cer) = await Certificado();
-        var req = (await Requerimientos())[0];
+        var (_, _, otro) = await Certificado();
+        var reqs = await Requerimientos();
+        var req = reqs[0];
         var pdf = $"api/Certificado/getCertificadoPDF/{sol}/{cer}";
         Assert.Contains(" G)", (await c.GetAsync(pdf).Json(HttpStatusCode.BadRequest)).GetString());
         using var db = ApiFactory.Db();
-        await db.ExecuteAsync(@"INSERT INTO cumplimiento_certificado (id_certificado, id_requerimiento, opinion, detalle) VALUES (@cer, @req, 'FAVORABLE', 'Consola');
+        await db.ExecuteAsync(@"INSERT INTO cumplimiento_certificado (id_certificado, id_requerimiento, opinion, detalle) VALUES (@cer, @req, 'FAVORABLE', 'Consola'), (@otro, @req2, 'DESFAVORABLE', 'Otro');
             INSERT INTO normatividad_certificado (id_certificado, normativa) VALUES (@cer, 'NOM-005'), (@cer, 'LINEAMIENTOS');
             INSERT INTO equipo_prog_certificado (id_certificado, descripcion_equipo) VALUES (@cer, 'Consola'), (@cer, 'Programa');
-            INSERT INTO provedores_certificado (id_certificado, rfc, razon_social) VALUES (@cer, 'PRO010101AAA', 'PROVEEDOR SA')", new { cer, req });
+            INSERT INTO provedores_certificado (id_certificado, rfc, razon_social) VALUES (@cer, 'PRO010101AAA', 'PROVEEDOR SA')", new { cer, req, otro, req2 = reqs[1] });
         Assert.Contains(" H)", (await c.GetAsync(pdf).Json(HttpStatusCode.BadRequest)).GetString());
         await db.ExecuteAsync("UPDATE certificado SET resultado_certificado_H = 1 WHERE id = @cer", new { cer });
 
@@ -166,6 +169,9 @@ public class CertificadoTests(ApiFactory api)
         Assert.Equal("Inspector de Prueba", datos.GetProperty("veri").GetProperty("inspector_informatico").GetString());
         Assert.Equal(new[] { "Consola", "Programa" }, datos.GetProperty("equipos").EnumerateArray().Select(e => e.GetString()));
         Assert.Equal(new[] { "NOM-005", "LINEAMIENTOS" }, datos.GetProperty("normativas").EnumerateArray().Select(e => e.GetString()));
-        Assert.Contains(datos.GetProperty("cumplimiento").EnumerateArray(), x => x.GetProperty("id").GetInt32() == req && x.GetProperty("opinion").GetString() == "FAVORABLE");
+        var tabla = datos.GetProperty("cumplimiento").EnumerateArray().ToList();
+        Assert.Equal(await db.QueryAsync<int>("SELECT id FROM crequerimientos ORDER BY id"), tabla.Select(x => x.GetProperty("id").GetInt32()).Order());
+        Assert.Contains(tabla, x => x.GetProperty("id").GetInt32() == req && x.GetProperty("opinion").GetString() == "FAVORABLE");
+        Assert.Contains(tabla, x => x.GetProperty("id").GetInt32() == reqs[1] && x.GetProperty("opinion").ValueKind == JsonValueKind.Null);
     }
 }

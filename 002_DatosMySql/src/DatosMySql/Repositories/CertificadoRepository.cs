@@ -41,11 +41,7 @@ namespace DatosMySql.Repositories
 
 			var sqlNorma = @"SELECT normativa FROM normatividad_certificado  WHERE id_certificado=@idCer and baja=0;";
 
-			var sqlCumplimiento = @"select * from 
-                                (select cr.id_clasificacion,cc.id_certificado,cr.id,cr.requerimiento,cc.opinion,cc.detalle from crequerimientos cr left join cumplimiento_certificado cc ON cc.id_requerimiento=cr.id
-                                union
-                                select cr.id_clasificacion,cc.id_certificado,cr.id,cr.requerimiento,cc.opinion,cc.detalle from cumplimiento_certificado cc right join crequerimientos cr ON cc.id_requerimiento=cr.id) as tabla1
-                                where id_certificado=@idCer or id_certificado is null";
+			var sqlCumplimiento = @"select cr.id_clasificacion,cc.id_certificado,cr.id,cr.requerimiento,cc.opinion,cc.detalle from crequerimientos cr left join cumplimiento_certificado cc ON cc.id_requerimiento=cr.id and cc.id_certificado=@idCer";
 
 			dynamic resultDatos = await db.QueryFirstAsync<dynamic>(sqlSol,new { idSol=idSol });
            

@@ -412,7 +412,7 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("ERROR:Datos Invalidos, no fue posible encontrar el Item.");
                 }
 
-                existe.baja = true;
+                _context.normatividad_certificados.Remove(existe);
                 await _context.SaveChangesAsync();
 
                 var normatividad = await _context.normatividad_certificados.AsNoTracking()
