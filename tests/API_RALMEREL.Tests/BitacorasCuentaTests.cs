@@ -88,6 +88,14 @@ public class BitacorasCuentaTests(ApiFactory api)
         Assert.Equal(logo, guardado);
         using var bmp = SKBitmap.Decode(guardado);
         Assert.Equal((400, 200), (bmp.Width, bmp.Height));
+
+        using var foto = new SKBitmap(800, 600);
+        var azar = new Random(1);
+        foto.Pixels = Enumerable.Range(0, 800 * 600).Select(_ => new SKColor((uint)azar.Next() | 0xFF000000)).ToArray();
+        form = new MultipartFormDataContent { { new ByteArrayContent(foto.Encode(SKEncodedImageFormat.Png, 100).ToArray()), "imagen", "foto.png" } };
+        var chico = (await client.PostAsync("api/AccountBitacora/updateLogo", form).Json()).GetProperty("logo").GetBytesFromBase64();
+        Assert.InRange(chico.Length, 1, 65535);
+        Assert.Equal(chico, await db.ExecuteScalarAsync<byte[]>("SELECT logo FROM estacion WHERE id = @id", new { id }));
     }
 
     [Fact]

@@ -34,14 +34,17 @@ namespace API_RALMEREL.Bitacoras
 
         public static byte[] ResizeImagen(byte[] imagen)
         {
-            const int anchoMaximo = 400;
+            const int maximoBytes = 65535;
             using var codec = SKCodec.Create(new MemoryStream(imagen)) ?? throw new Exception("ERROR: el archivo no es una imagen válida.");
             using var original = SKBitmap.Decode(codec);
-            if (original.Width <= anchoMaximo) return imagen;
-            var info = new SKImageInfo(anchoMaximo, original.Height * anchoMaximo / original.Width);
-            using var redimensionada = original.Resize(info, new SKSamplingOptions(SKFilterMode.Linear));
-            using var data = redimensionada.Encode(SKEncodedImageFormat.Png, 100);
-            return data.ToArray();
+            if (original.Width <= 400 && imagen.Length <= maximoBytes) return imagen;
+            for (int ancho = Math.Min(400, original.Width); ; ancho = ancho * 3 / 4)
+            {
+                var info = new SKImageInfo(ancho, original.Height * ancho / original.Width);
+                using var redimensionada = original.Resize(info, new SKSamplingOptions(SKFilterMode.Linear));
+                using var data = redimensionada.Encode(SKEncodedImageFormat.Png, 100);
+                if (data.Size <= maximoBytes) return data.ToArray();
+            }
         }
 
         public static Task<string> GetTemplateString(string nombre)
