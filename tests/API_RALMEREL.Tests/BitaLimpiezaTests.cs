@@ -72,7 +72,9 @@ public class BitaLimpiezaTests(ApiFactory api)
         await c.PostAsync(R + "updateFirmaRegistroLimpieza", Bita.Form(new { id, registro_no_programanda = "Derrame en isla 2" }, "firma_encargado")).Json();
         var firmado = await c.PostAsync(R + "updateFirmaByDiaLimpiezaDiario", Bita.Form(new { id = dia, id_reg_limpieza = id, hora_revision = "08:15" }, "supervisado")).Json();
         Assert.Equal("08:15:00", firmado[0].GetProperty("dias")[1].S("hora_revision"));
-        Assert.Equal("Derrame en isla 2", (await c.GetAsync(R + $"getPeriodoLimpiezaDiario/{id}").Json())[0].S("registro_no_programado"));
+        var periodo = (await c.GetAsync(R + $"getPeriodoLimpiezaDiario/{id}").Json())[0];
+        Assert.Equal("Derrame en isla 2", periodo.S("registro_no_programado"));
+        Assert.Equal(await Bita.Db<DateTime>("SELECT fecha_creacion FROM bita_reg_limpieza_varias WHERE id = @id", new { id }), periodo.GetProperty("fecha_creacion").GetDateTime());
         var tabla = await c.GetAsync(R + "getTablaLimpiezaDiario/4101").Json();
         Assert.Equal(ApiFactory.Png, Assert.Single(tabla.EnumerateArray()).GetProperty("firma_encargado").GetBytesFromBase64());
 

@@ -18,10 +18,10 @@ public class BitaMantenimientoTests(ApiFactory api)
         var id = (await c.GetAsync(R + "createBitacora/4102").Json(Creado)).I("id");
         Assert.Equal(HttpStatusCode.BadRequest, (await c.GetAsync(R + "createBitacora/4104")).StatusCode);
 
-        var datos = new { id, fecha_operacion = "2026-03-02T09:00:00", notas = "Cambio de filtros", hora_inicio = "09:00", hora_final = "11:30", nombre_realiza = "Pedro", nombre_supervisa = "Ana", clasificacion = "mantenimiento" };
+        var datos = new { id, fecha_operacion = "2026-03-02T09:00:00", notas = "Cambio de filtros", desc_actividad = "Filtros de dispensario", hora_inicio = "09:00", hora_final = "11:30", nombre_realiza = "Pedro", nombre_supervisa = "Ana", clasificacion = "mantenimiento" };
         await c.PostAsync(R + "updateMtoRegistro", Bita.Form(datos, "supervisado_por", "firma_realiza", "firma_supervisa")).Json();
         var leida = await c.GetAsync(R + $"getBitacoraById/{id}").Json();
-        Assert.Equal(("Cambio de filtros", "11:30:00"), (leida.S("notas"), leida.S("hora_final")));
+        Assert.Equal(("Cambio de filtros", "Filtros de dispensario", "11:30:00"), (leida.S("notas"), leida.S("desc_actividad"), leida.S("hora_final")));
         Assert.Equal(ApiFactory.Png, leida.GetProperty("firma_supervisa").GetBytesFromBase64());
         Assert.Equal([2, 1], (await c.GetAsync(R + "getTablaMto/4102").Json()).Cada(r => r.I("folio")));
 

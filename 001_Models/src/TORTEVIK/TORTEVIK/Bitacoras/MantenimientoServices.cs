@@ -101,6 +101,7 @@ namespace API_RALMEREL.Bitacoras
             mto.fecha_operacion = bita.fecha_operacion;
             mto.modificacion = DateTime.Now;
             mto.notas = bita.notas;
+            mto.desc_actividad = bita.desc_actividad;
             mto.hora_inicio = bita.hora_inicio  != null ? Utils.ConvertStringToTimeOnly(bita.hora_inicio) : null;
             mto.hora_final = bita.hora_final != null ? Utils.ConvertStringToTimeOnly(bita.hora_final): null;
             mto.nombre_realiza = bita.nombre_realiza;

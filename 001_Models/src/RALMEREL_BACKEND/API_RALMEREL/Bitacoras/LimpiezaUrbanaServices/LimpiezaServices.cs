@@ -31,6 +31,7 @@ namespace API_RALMEREL.Bitacoras
                     id = b.id,
                     id_bitacora = b.id_bitacora,
                     folio = b.folio,
+                    fecha_creacion = b.fecha_creacion,
                     fecha_operacion = b.fecha_operacion,
                     fecha_final = b.fecha_final,
                     registro_no_programado = b.registro_no_programado,
