@@ -152,6 +152,8 @@ public class ClienteTests(ApiFactory api)
         var nuestros = estados.EnumerateArray().Where(e => e.GetProperty("c_Estado").GetString()!.StartsWith(clave)).ToList();
         Assert.Equal([$"Querétaro ({clave})", $"Quintana Roo ({clave}R)"], nuestros.Select(e => e.GetProperty("label").GetString()));
         Assert.Equal(clave, nuestros[0].GetProperty("value").GetString());
+        var claves = estados.EnumerateArray().Select(e => e.GetProperty("value").GetString()).ToList();
+        Assert.All("AGU BCN BCS CAM CHP CHH CMX COA COL DUR GUA GRO HID JAL MEX MIC MOR NAY NLE OAX PUE QUE ROO SLP SIN SON TAB TAM TLA VER YUC ZAC".Split(' '), k => Assert.Contains(k, claves));
     }
 
     [Fact]
