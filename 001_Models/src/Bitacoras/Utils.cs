@@ -34,11 +34,11 @@ namespace API_RALMEREL.Bitacoras
 
         public static byte[] ResizeImagen(byte[] imagen)
         {
-            const int maximoBytes = 65535;
+            const int anchoMaximo = 400, maximoBytes = 65535;
             using var codec = SKCodec.Create(new MemoryStream(imagen)) ?? throw new Exception("ERROR: el archivo no es una imagen válida.");
             using var original = SKBitmap.Decode(codec);
-            if (original.Width <= 400 && imagen.Length <= maximoBytes) return imagen;
-            for (int ancho = Math.Min(400, original.Width); ; ancho = ancho * 3 / 4)
+            if (original.Width <= anchoMaximo && imagen.Length <= maximoBytes) return imagen;
+            for (int ancho = Math.Min(anchoMaximo, original.Width); ; ancho = ancho * 3 / 4)
             {
                 var info = new SKImageInfo(ancho, original.Height * ancho / original.Width);
                 using var redimensionada = original.Resize(info, new SKSamplingOptions(SKFilterMode.Linear));
