@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using Dapper;
 
 namespace API_RALMEREL.Tests;
@@ -108,6 +109,10 @@ public class BitaGestionTests(ApiFactory api)
         };
         var resp = await client.PostAsJsonAsync("api/BitaGestion/updateRecepcionDescargaProducto", upd).Json();
         Assert.Equal(2, resp.GetProperty("bita_recepcion_producto_detalles").GetArrayLength());
+        var otraVez = JsonSerializer.SerializeToNode(upd)!;
+        otraVez["bita_recepcion_producto_detalles"] = JsonNode.Parse(resp.GetProperty("bita_recepcion_producto_detalles").GetRawText());
+        resp = await client.PostAsJsonAsync("api/BitaGestion/updateRecepcionDescargaProducto", otraVez).Json();
+        Assert.Equal(2, resp.GetProperty("bita_recepcion_producto_detalles").GetArrayLength());
         Assert.Equal("Pedro Gómez", resp.GetProperty("nombre_chofer").GetString());
 
         var tabla = await client.GetAsync("api/BitaGestion/getTablaRecepcionDescargaProducto/3701").Json();
@@ -151,16 +156,37 @@ public class BitaGestionTests(ApiFactory api)
     }
 
     [Fact]
-    public async Task Cada_estacion_tiene_sus_folios_y_no_ve_registros_ajenos()
+    public async Task Cada_estacion_tiene_sus_folios_y_no_ve_ni_cambia_registros_ajenos()
     {
+        await Bitacora(3700, "Actualización de precios");
+        await Bitacora(3701, "Recepción y descarga de producto");
         await Bitacora(3702, "Dispensarios");
-        var (a, _) = await Estacion();
+        var (a, idA) = await Estacion();
         var (b, _) = await Estacion();
         var deA = await a.GetAsync("api/BitaGestion/createDispensario/3702").Json();
-        Assert.Equal(1, (await b.GetAsync("api/BitaGestion/createDispensario/3702").Json()).GetProperty("folio").GetInt32());
+        var deB = await b.GetAsync("api/BitaGestion/createDispensario/3702").Json();
+        Assert.Equal(1, deB.GetProperty("folio").GetInt32());
         Assert.Equal(1, deA.GetProperty("folio").GetInt32());
-        var ajeno = await b.GetAsync($"api/BitaGestion/getDispensario/{deA.GetProperty("id").GetInt32()}");
+        int idDisp = deA.GetProperty("id").GetInt32();
+        var ajeno = await b.GetAsync($"api/BitaGestion/getDispensario/{idDisp}");
         Assert.Equal(HttpStatusCode.NoContent, ajeno.StatusCode);
         Assert.Equal(1, (await b.GetAsync("api/BitaGestion/getTablaDispensarios/3702").Json()).GetArrayLength());
+
+        object Disp(int id, int linea, int posicion) => new { id, descripcion_act = "Cambio " + posicion, bita_dispensario_detalles = new[] { new { id = linea, num_dispensario = 1, posicion_carga = posicion, hora_inicio = "10:00", hora_final = "10:20" } } };
+        var lineaA = (await a.PostAsJsonAsync("api/BitaGestion/updateDispensario", Disp(idDisp, 0, 1)).Json()).GetProperty("bita_dispensario_detalles")[0].GetProperty("id").GetInt32();
+        var producto = (await a.PostAsJsonAsync("api/BitaGestion/insertOrUpdateProducto", new { id = 0, producto = "Magna" }).Json())[0].GetProperty("id").GetInt32();
+        var precio = await a.GetAsync("api/BitaGestion/createActualizacionPrecio/3700").Json();
+        var recepcion = (await a.GetAsync("api/BitaGestion/createRecepcionDescargaProducto/3701").Json()).GetProperty("id").GetInt32();
+        var form = new MultipartFormDataContent { { new StringContent(precio.GetProperty("bita_actualiza_precio_detalles")[0].GetProperty("id").ToString()), "id" }, { new StringContent(precio.GetProperty("id").ToString()), "id_act_precio" }, { new StringContent("CRE-B"), "folio_cre" }, { new StringContent("2026-03-01"), "fecha_act" } };
+        foreach (var peticion in new[] { b.PostAsync("api/BitaGestion/updatePrecio", form), b.PostAsJsonAsync("api/BitaGestion/insertOrUpdateProducto", new { id = producto, producto = "De B" }),
+            b.PostAsJsonAsync("api/BitaGestion/updateRecepcionDescargaProducto", new { id = recepcion, nombre_chofer = "Chofer B" }),
+            b.PostAsJsonAsync("api/BitaGestion/updateDispensario", Disp(idDisp, 0, 9)), b.PostAsJsonAsync("api/BitaGestion/updateDispensario", Disp(deB.GetProperty("id").GetInt32(), lineaA, 9)) })
+            Assert.Equal(HttpStatusCode.BadRequest, (await peticion).StatusCode);
+
+        using var db = ApiFactory.Db();
+        Assert.Equal("Magna 1 0 0 0 Cambio 1", await db.ExecuteScalarAsync<string>(@"SELECT CONCAT((SELECT CONCAT(producto, ' ', id_estacion = @idA) FROM bita_cproducto WHERE id = @producto), ' ',
+            (SELECT COUNT(folio_cre) FROM bita_actualiza_precio_detalle WHERE id_act_precio = @idPrecio), ' ', (SELECT COUNT(nombre_chofer) FROM bita_recepcion_producto WHERE id = @recepcion), ' ',
+            (SELECT COUNT(*) FROM bita_dispensario_detalle WHERE posicion_carga = 9 AND (id_reg_dispensario = @idDisp OR id = @lineaA)), ' ', (SELECT descripcion_act FROM bita_dispensario WHERE id = @idDisp))",
+            new { idA, producto, idPrecio = precio.GetProperty("id").GetInt32(), recepcion, idDisp, lineaA }));
     }
 }

@@ -68,5 +68,8 @@ public class BitaInstruccionTrabajoTests(ApiFactory api)
         var ajena = (await a.GetAsync(R + "createBitacora/4104").Json(HttpStatusCode.Created)).I("id");
         Assert.Equal(HttpStatusCode.BadRequest, (await b.PostAsJsonAsync(R + "updateBitacora", Registro(ajena, Resp(0, "T8-IT-1", "Si")))).StatusCode);
         Assert.Null(await Bita.Db<string>("SELECT realizado_por FROM bita_bitacora_reg_IT_MTO WHERE id = @ajena", new { ajena }));
+        var respA = (await a.PostAsJsonAsync(R + "updateBitacora", Registro(ajena, Resp(0, "T8-IT-1", "Si"))).Json()).GetProperty("bita_resp_IT_MTOs")[0].I("id");
+        Assert.Equal(HttpStatusCode.BadRequest, (await b.PostAsJsonAsync(R + "deleteRespuestaIT", new { id = respA })).StatusCode);
+        Assert.Equal(1, await Bita.Db<int>("SELECT COUNT(*) FROM bita_resp_IT_MTO WHERE id = @respA", new { respA }));
     }
 }

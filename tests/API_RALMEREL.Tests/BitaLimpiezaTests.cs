@@ -83,4 +83,21 @@ public class BitaLimpiezaTests(ApiFactory api)
         Assert.Equal(ApiFactory.Png, await Bita.Db<byte[]>("SELECT supervisado FROM bita_dias_limpieza WHERE id = @dia", new { dia }));
         Assert.Equal(ApiFactory.Png, await Bita.Db<byte[]>("SELECT firma_encargado FROM bita_reg_limpieza_varias WHERE id = @id", new { id }));
     }
+
+    [Fact]
+    public async Task Una_estacion_no_lee_ni_cambia_la_limpieza_diaria_de_otra()
+    {
+        await Bita.Catalogo(4101, "limpieza", "T8-LD-1", "T8-LD-2");
+        var (a, _) = await api.Estacion();
+        var (b, _) = await api.Estacion();
+        object Periodo() => new { id_bitacora = 4101, fecha_operacion = "2026-03-02T00:00:00", fecha_final = "2026-03-08T00:00:00" };
+        var reg = (await a.PostAsJsonAsync(R + "createPeriodoLimpiezaDiario", Periodo()).Json())[0];
+        var propio = (await b.PostAsJsonAsync(R + "createPeriodoLimpiezaDiario", Periodo()).Json())[0].I("id");
+        int id = reg.I("id"), dia = reg.GetProperty("dias")[0].I("id"), resp = reg.GetProperty("dias")[0].GetProperty("respuestas")[0].I("id");
+
+        Assert.Equal(0, (await b.GetAsync(R + $"getPeriodoLimpiezaDiario/{id}").Json()).GetArrayLength());
+        Assert.Equal(HttpStatusCode.BadRequest, (await b.PostAsJsonAsync(R + "updateRespuestaLimpiezaDiario", new { id = resp, id_dia = dia, respuesta = true })).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await b.PostAsync(R + "updateFirmaByDiaLimpiezaDiario", Bita.Form(new { id = dia, id_reg_limpieza = propio, hora_revision = "08:15" }, "supervisado"))).StatusCode);
+        Assert.Equal("0 0", await Bita.Db<string>("SELECT CONCAT(SUM(r.respuesta), ' ', COUNT(d.supervisado)) FROM bita_resp_lim_diario r JOIN bita_dias_limpieza d ON d.id = r.id_dia WHERE d.id_reg_limpieza = @id", new { id }));
+    }
 }

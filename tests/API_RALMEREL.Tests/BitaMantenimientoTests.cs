@@ -75,4 +75,23 @@ public class BitaMantenimientoTests(ApiFactory api)
         Assert.Equal("1 1 Botas", await Bita.Db<string>("SELECT CONCAT(casco, ' ', guante, ' ', otro) FROM bita_cpreg_mto_preventivo WHERE id_reg_mto = @id", new { id }));
         Assert.Equal(ApiFactory.Png, await Bita.Db<byte[]>("SELECT firma_supervisa FROM bita_reg_mto WHERE id = @id", new { id }));
     }
+
+    [Fact]
+    public async Task Una_estacion_no_cambia_registros_ni_resultados_de_otra()
+    {
+        await Bita.Catalogo(4102, "mantenimiento");
+        await Bita.Catalogo(4103, "mantenimiento");
+        var (a, _) = await api.Estacion();
+        var (b, _) = await api.Estacion();
+        var id = (await a.GetAsync(R + "createBitacora/4102").Json(Creado)).I("id");
+        var prev = await a.PostAsync(R + "createMtoPreventivoCorrectivo/4103", null).Json();
+        var form = Bita.Form(new { id = prev.I("id"), fecha_operacion = "2026-03-02T09:00:00", hora_final = "10:00", nombre_realiza = "B" }, "firma_realiza", "firma_supervisa");
+        form.Add(new StringContent($"{prev.GetProperty("bita_cpreg_mto_preventivos")[0].I("id")}"), "bita_cpreg_mto_preventivo.id");
+        form.Add(new StringContent("Botas B"), "bita_cpreg_mto_preventivo.otro");
+        foreach (var peticion in new[] { b.PostAsync(R + "updateMtoRegistro", Bita.Form(new { id, fecha_operacion = "2026-03-02T09:00:00", nombre_realiza = "B", clasificacion = "mantenimiento" }, "supervisado_por", "firma_realiza", "firma_supervisa")), b.PostAsync(R + "updateMtoCorrectivo", form),
+            b.PostAsync(R + "insertResultadoHerme", Bita.Form(new { id_reg_mto = id, id_bitacora = 4102, fecha_operacion = "2026-03-02", empresa_realiza = "B", tecnico_realiza = "B", acre_ema = "B", informe = "INF-B", hora_inicio = "08:00", hora_final = "09:00" }, "firma_responsable")) })
+            Assert.Equal("ERROR: No fue posible encontrar la bitacora, verifica los datos enviados", await (await peticion).Content.ReadAsStringAsync());
+        Assert.Equal("0 0 ", await Bita.Db<string>(@"SELECT CONCAT(COUNT(nombre_realiza), ' ', (SELECT COUNT(*) FROM bita_resul_herme WHERE id_reg_mto = @id), ' ',
+            (SELECT otro FROM bita_cpreg_mto_preventivo WHERE id_reg_mto = @prev)) FROM bita_reg_mto WHERE id IN (@id, @prev)", new { id, prev = prev.I("id") }));
+    }
 }

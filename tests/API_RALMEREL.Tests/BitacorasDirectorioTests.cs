@@ -90,9 +90,12 @@ public class BitacorasDirectorioTests(ApiFactory api)
         var firma = await Lista(a.PostAsync("api/Bitacoras/insertOrUpdateDirectorioFirma", Firma(0, "id_bitacora", "3002", "Firma A", BitacorasCuentaTests.Png(10, 10))));
         Assert.Equal(HttpStatusCode.BadRequest, (await Post(b, "deleteDirectorioTecnico", new { id = Id(tec[0]) })).StatusCode);
         Assert.Equal(HttpStatusCode.BadRequest, (await Post(b, "deleteDirectorioFirma", new { id = Id(firma[0]) })).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await Post(b, "insertOrUpdateDirectorioTecnico", new { id = Id(tec[0]), id_bitacora = 3002, nombre = "Técnico B", telefono = "2" })).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await b.PostAsync("api/Bitacoras/insertOrUpdateDirectorioFirma", Firma(Id(firma[0]), "id_bitacora", "3002", "Firma B", BitacorasCuentaTests.Png(10, 10)))).StatusCode);
         Assert.Empty(await Lista(b.GetAsync("api/Bitacoras/getDirectorioTecnico/3002")));
         Assert.Empty(await Lista(b.GetAsync("api/Bitacoras/getDirectorioFirma/3002")));
         using var db = ApiFactory.Db();
         Assert.Equal(0, await db.ExecuteScalarAsync<int>("SELECT (SELECT SUM(baja) FROM bita_ctecnicos WHERE id_estacion = @idA) + (SELECT SUM(baja) FROM bita_cfirmaAutorizada WHERE id_estacion = @idA)", new { idA }));
+        Assert.Equal("Técnico A Firma A", await db.ExecuteScalarAsync<string>("SELECT CONCAT((SELECT nombre FROM bita_ctecnicos WHERE id_estacion = @idA), ' ', (SELECT nombre FROM bita_cfirmaAutorizada WHERE id_estacion = @idA))", new { idA }));
     }
 }

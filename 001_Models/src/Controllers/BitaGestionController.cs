@@ -319,7 +319,7 @@ public class BitaGestionController : BaseController
                 .AsNoTracking()
                 .Select(e => e.id)
                 .FirstOrDefaultAsync();
-            var response = await _gestionServices.UpdateRecepcionDescargaProducto(datosJson);
+            var response = await _gestionServices.UpdateRecepcionDescargaProducto(datosJson, idEstacion);
 
             return Ok(response);
         }
@@ -417,7 +417,7 @@ public class BitaGestionController : BaseController
                 .Select(e => e.id)
                 .FirstOrDefaultAsync();
 
-            var response = await _gestionServices.UpdateDispensario(datosJson);
+            var response = await _gestionServices.UpdateDispensario(datosJson, idEstacion);
 
             return Ok(response);
         }

@@ -245,7 +245,8 @@ namespace API_RALMEREL.Bitacoras
 
         public async Task<object> UpdateActualizacionPrecio(int idEstacion, ActualizacionPrecioDetalleDTO dto)
         {
-            bita_actualiza_precio_detalle detalleAP = await _context.bita_actualiza_precio_detalles.FindAsync(dto.id);
+            bita_actualiza_precio_detalle detalleAP = await _context.bita_actualiza_precio_detalles.FirstOrDefaultAsync(d => d.id == dto.id && d.id_act_precio == dto.id_act_precio && d.id_act_precioNavigation.id_estacion == idEstacion)
+                ?? throw new Exception("ERROR: No se encontraron registros, verifica los datos enviados");
             detalleAP.folio_cre = dto.folio_cre;
             detalleAP.fecha_act = Convert.ToDateTime(dto.fecha_act);
             detalleAP.precio_regular = Convert.ToDecimal(dto.precio_regular);
@@ -299,7 +300,8 @@ namespace API_RALMEREL.Bitacoras
             }
             else
             {
-                var producto = await _context.bita_cproductos.FindAsync(productoDTO.id);
+                var producto = await _context.bita_cproductos.Where(pr => pr.id == productoDTO.id && pr.id_estacion == idEstacion).FirstOrDefaultAsync()
+                    ?? throw new Exception("ERROR: No se encontraron registros, verifica los datos enviados");
                 producto.producto = productoDTO.producto;
                 producto.baja = false;
                 producto.id_estacion = idEstacion;
@@ -381,11 +383,12 @@ namespace API_RALMEREL.Bitacoras
             return new Exception("Error inesperado, no se guardo correctamente el registro").Message;
         }
 
-        public async Task<object> UpdateRecepcionDescargaProducto(JsonElement obj)
+        public async Task<object> UpdateRecepcionDescargaProducto(JsonElement obj, int idEstacion)
         {
             var dto = Utils.ConvertJsonElementToModel<RecepcionProductoDTO>(obj);
 
-            var recepcion = await _context.bita_recepcion_productos.FindAsync(Convert.ToInt32(dto.id));
+            var recepcion = await _context.bita_recepcion_productos.FirstOrDefaultAsync(r => r.id == dto.id && r.id_estacion == idEstacion)
+                ?? throw new Exception("ERROR: No se encontraron registros, verifica los datos enviados");
 
             recepcion.modificacion = DateTime.Now;
             recepcion.guantes = dto.guantes;
@@ -402,7 +405,7 @@ namespace API_RALMEREL.Bitacoras
 
             if (dto.bita_recepcion_producto_detalles.Count() > 0)
             {
-                foreach (var detalle in dto.bita_recepcion_producto_detalles)
+                foreach (var detalle in dto.bita_recepcion_producto_detalles.Where(d => d.id == 0))
                 {
                     var aux = new bita_recepcion_producto_detalle();
                     aux.id_recepcion = recepcion.id;
@@ -455,13 +458,14 @@ namespace API_RALMEREL.Bitacoras
             return new Exception("Error inesperado, no se guardo correctamente el registro").Message;
         }
 
-        public async Task<object> UpdateDispensario(JsonElement obj)
+        public async Task<object> UpdateDispensario(JsonElement obj, int idEstacion)
         {
             try
             {
                 var dto = Utils.ConvertJsonElementToModel<DispensarioDTO>(obj);
 
-                var detalle = await _context.bita_dispensarios.FindAsync(dto.id);
+                var detalle = await _context.bita_dispensarios.FirstOrDefaultAsync(d => d.id == dto.id && d.id_estacion == idEstacion)
+                    ?? throw new Exception("ERROR: No se encontraron registros, verifica los datos enviados");
                 detalle.modificacion = DateTime.Now;
                 detalle.fecha_operacion = dto.fecha_operacion;
                 detalle.descripcion_act = dto.descripcion_act;
@@ -486,7 +490,8 @@ namespace API_RALMEREL.Bitacoras
                         }
                         else
                         {
-                            var lineaUpdate = await _context.bita_dispensario_detalles.FindAsync(item.id);
+                            var lineaUpdate = await _context.bita_dispensario_detalles.FirstOrDefaultAsync(l => l.id == item.id && l.id_reg_dispensario == detalle.id)
+                                ?? throw new Exception("ERROR: No se encontraron registros, verifica los datos enviados");
                             lineaUpdate.posicion_carga = item.posicion_carga;
                             lineaUpdate.hora_inicio = Utils.ConvertStringToTimeOnly(item.hora_inicio);
                             lineaUpdate.hora_final = Utils.ConvertStringToTimeOnly(item.hora_final);

@@ -41,7 +41,7 @@ namespace API_RALMEREL.Controllers
                 int idEstacion = _context.estacions.Where(e => e.email_cuenta == nom).AsNoTracking().Select(e => e.id).FirstOrDefault();
                 //Busco la bitacora base con su id.
                 bita_cbitacora? p = await _context.bita_cbitacoras.FindAsync(idBitacora);
-                if (p.clasificacion.ToLower() == "instrucciones de trabajo")
+                if (p?.clasificacion?.ToLower() == "instrucciones de trabajo")
                 {
                     var crear = await _trabajoServices.CreateBitacora(idBitacora, idEstacion);
                     return Created("Bitacora Creada", crear);
@@ -194,7 +194,13 @@ namespace API_RALMEREL.Controllers
                 {
                     return BadRequest("ERROR: datos inválidos o nulos");
                 }
-                bita_resp_IT_MTO? res = await _context.bita_resp_IT_MTOs.FindAsync(r.id);
+                string nom = GetNomUsuarioByHeader();
+                int idEstacion = await _context.estacions.Where(e => e.email_cuenta == nom).AsNoTracking().Select(e => e.id).FirstOrDefaultAsync();
+                bita_resp_IT_MTO? res = await _context.bita_resp_IT_MTOs.FirstOrDefaultAsync(x => x.id == r.id && x.id_bitacora_regNavigation.id_estacion == idEstacion);
+                if (res == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
                 _context.bita_resp_IT_MTOs.Remove(res);
                 await _context.SaveChangesAsync();
                 var get = await _context.bita_resp_IT_MTOs.AsNoTracking().Where(r => r.id_bitacora_reg == res.id_bitacora_reg).ToArrayAsync();

@@ -139,7 +139,14 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("ERROR: datos nulos o inválidos, verifícalos");
                 }
 
-                return Ok(await _limpiezaServices.GetPeriodoLimpiezaDia(id));
+                string nomUser = GetNomUsuarioByHeader();
+                int noEstacion = await _context.estacions
+                    .AsNoTracking()
+                    .Where(e => e.email_cuenta == nomUser)
+                    .Select(e => e.id)
+                    .FirstOrDefaultAsync();
+
+                return Ok(await _limpiezaServices.GetPeriodoLimpiezaDia(id, noEstacion));
             }
             catch (Exception ex)
             {
@@ -211,14 +218,24 @@ namespace API_RALMEREL.Controllers
 
                 // Actualiza la respuesta de la limpieza diaria
                 bita_resp_lim_diario registro = Utils.ConvertJsonElementToModel<bita_resp_lim_diario>(datosJson);
-                var registroDia = await _context.bita_resp_lim_diarios.FindAsync(registro.id);
+                string nomUser = GetNomUsuarioByHeader();
+                int noEstacion = await _context.estacions
+                    .AsNoTracking()
+                    .Where(e => e.email_cuenta == nomUser)
+                    .Select(e => e.id)
+                    .FirstOrDefaultAsync();
+                var registroDia = await _context.bita_resp_lim_diarios.FirstOrDefaultAsync(r => r.id == registro.id && r.id_diaNavigation.id_reg_limpiezaNavigation.id_estacion == noEstacion);
+                if (registroDia == null)
+                {
+                    return BadRequest("ERROR: No fue posible encontrar el registro de la bitácora");
+                }
                 registroDia.respuesta = registro.respuesta;
                 await _context.SaveChangesAsync();
 
                 // Obtiene el periodo de limpieza al que pertenece el día
-                bita_dias_limpieza diaLimp = await _context.bita_dias_limpiezas.FindAsync(registro.id_dia);
+                bita_dias_limpieza diaLimp = await _context.bita_dias_limpiezas.FindAsync(registroDia.id_dia);
                 bita_reg_limpieza_varia regLimP = await _context.bita_reg_limpieza_varias.FindAsync(diaLimp.id_reg_limpieza);
-                return Ok(await _limpiezaServices.GetPeriodoLimpiezaDia(regLimP.id));
+                return Ok(await _limpiezaServices.GetPeriodoLimpiezaDia(regLimP.id, noEstacion));
             }
             catch (Exception ex)
             {

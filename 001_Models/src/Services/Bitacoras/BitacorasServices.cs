@@ -177,7 +177,8 @@ namespace API_RALMEREL.Bitacoras
             }
             else
             {
-                var actualizar = await this._context.bita_ctecnicos.FindAsync(bita.id);
+                var actualizar = await this._context.bita_ctecnicos.FirstOrDefaultAsync(b => b.id == bita.id && b.id_estacion == idEstacion)
+                    ?? throw new Exception("ERROR: No se encontraron registros, verifica los datos enviados");
                 actualizar.nombre = bita.nombre;
                 actualizar.telefono = bita.telefono;
             }
@@ -211,7 +212,8 @@ namespace API_RALMEREL.Bitacoras
 
                 if (obj.id > 0)
                 {
-                    var firma = await _context.bita_cfirmaAutorizada.FindAsync((int)obj.id);
+                    var firma = await _context.bita_cfirmaAutorizada.FirstOrDefaultAsync(b => b.id == obj.id && b.id_estacion == idEstacion)
+                        ?? throw new Exception("ERROR: No se encontraron registros, verifica los datos enviados");
 
                     firma.nombre = obj.nombre;
                     firma.firma = Utils.ResizeImagen(memoryStream.ToArray());

@@ -46,7 +46,7 @@ public class BitaMantenimientoController : BaseController
             //verificando que sea de tipo mtto.
             var bita = await _context.bita_cbitacoras.FindAsync(idBitacora);
 
-            if (bita.clasificacion.ToLower() == "mantenimiento")
+            if (bita?.clasificacion?.ToLower() == "mantenimiento")
             {
                 var result = await _mantenimientoServices.CreateBitacora(idBitacora, idEstacion);
 
@@ -74,7 +74,16 @@ public class BitaMantenimientoController : BaseController
                 return BadRequest("ERROR:Datos enviados no pueden ser nulos.");
             }
 
-            var response = await _mantenimientoServices.UpdateBitacora(b);
+            //recuperando el nombre del usuario 
+            string nom = GetNomUsuarioByHeader();
+
+            //obtiene el id de la estacion
+            int idEstacion = _context.estacions.Where(e => e.email_cuenta == nom)
+                                               .AsNoTracking()
+                                               .Select(e => e.id)
+                                               .FirstOrDefault();
+
+            var response = await _mantenimientoServices.UpdateBitacora(b, idEstacion);
 
             return Ok(response);
 

@@ -21,6 +21,15 @@ namespace API_RALMEREL.Bitacoras
             return _context.bita_reg_mtos.Where(b => b.id_estacion == idEstacion && b.id_bitacora == idBitacora).Max(v => v.folio) + 1 ?? 1;
         }
 
+        //Los resultados de pruebas solo se guardan en registros de la estación
+        private async Task VerificarRegistroEstacion(int idReg, int idEstacion)
+        {
+            if (!await _context.bita_reg_mtos.AnyAsync(m => m.id == idReg && m.id_estacion == idEstacion))
+            {
+                throw new Exception("ERROR: No fue posible encontrar la bitacora, verifica los datos enviados");
+            }
+        }
+
         async private Task<dynamic> getBitacoraPorID(int id, int idEstacion)
         {
             var objResult = await _context.bita_reg_mtos.Where(b => b.id == id && b.id_estacion == idEstacion)
@@ -89,9 +98,9 @@ namespace API_RALMEREL.Bitacoras
             return await getBitacoraPorID(bita.id, idEstacion);
         }
 
-        public async Task<dynamic> UpdateBitacora(BitaMtoUpdDTO bita)
+        public async Task<dynamic> UpdateBitacora(BitaMtoUpdDTO bita, int idEstacion)
         {
-            var mto = await _context.bita_reg_mtos.FindAsync(bita.id);
+            var mto = await _context.bita_reg_mtos.FirstOrDefaultAsync(m => m.id == bita.id && m.id_estacion == idEstacion);
 
             if (mto == null)
             {
@@ -151,6 +160,7 @@ namespace API_RALMEREL.Bitacoras
 
         public async Task<dynamic> CreateResultHermeticidad(ResultPruebaHermeDTO bita, int idEstacion)
         {
+            await VerificarRegistroEstacion(bita.id_reg_mto, idEstacion);
             var result = await _context.bita_resul_hermes.Where(r => r.id_reg_mto == bita.id_reg_mto).FirstOrDefaultAsync();
             if (result == null)
             {
@@ -186,7 +196,7 @@ namespace API_RALMEREL.Bitacoras
 
         public async Task<dynamic> CreateResultadoLinea(ResultPruebaLineaDTO b, int idEstacion)
         {
-           
+            await VerificarRegistroEstacion(b.id_reg_mto, idEstacion);
             var result = await _context.bita_resul_lineas.Where(r => r.id_reg_mto == b.id_reg_mto).FirstOrDefaultAsync();
             if (result == null)
             {
@@ -216,6 +226,7 @@ namespace API_RALMEREL.Bitacoras
 
         public async Task<dynamic> CreateResultadoTanque(ResultPruebaTanqueDTO b, int idEstacion)
         {
+            await VerificarRegistroEstacion(b.id_reg_mto, idEstacion);
             var result = await _context.bita_resul_tanques.Where(r => r.id_reg_mto == b.id_reg_mto).FirstOrDefaultAsync();
             if (result == null)
             {
@@ -280,12 +291,13 @@ namespace API_RALMEREL.Bitacoras
 
         public async Task<dynamic> UpdateBitacoraMtoPrevCorrectivo(BitaMtoPrevCorrectivoDTO b, int idEstacion)
         {
-            var mto = await _context.bita_reg_mtos.FindAsync(b.id);
+            var mto = await _context.bita_reg_mtos.FirstOrDefaultAsync(m => m.id == b.id && m.id_estacion == idEstacion);
             if (mto == null)
             {
                 throw new Exception("ERROR: No fue posible encontrar la bitacora, verifica los datos enviados");
             }
-            var bitaMtoPreven = await _context.bita_cpreg_mto_preventivos.Where(m => m.id == b.bita_cpreg_mto_preventivo.id).FirstOrDefaultAsync();
+            var bitaMtoPreven = await _context.bita_cpreg_mto_preventivos.Where(m => m.id == b.bita_cpreg_mto_preventivo.id && m.id_reg_mto == mto.id).FirstOrDefaultAsync()
+                ?? throw new Exception("ERROR: No fue posible encontrar la bitacora, verifica los datos enviados");
             mto.fecha_operacion = b.fecha_operacion;
             mto.modificacion = DateTime.Now;
             mto.hora_inicio = b.hora_inicio != null ? Utils.ConvertStringToTimeOnly(b.hora_inicio) : null;

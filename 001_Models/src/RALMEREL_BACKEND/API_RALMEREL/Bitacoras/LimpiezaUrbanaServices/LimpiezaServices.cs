@@ -23,9 +23,9 @@ namespace API_RALMEREL.Bitacoras
             return (folio ?? 0) + 1;
         }
 
-        private async Task<object> getRespuestasLimpiezaDiario(int id)
+        private async Task<object> getRespuestasLimpiezaDiario(int id, int idEstacion)
         {
-            var ress = await _context.bita_reg_limpieza_varias.Where(b => b.id == id).Select(
+            var ress = await _context.bita_reg_limpieza_varias.Where(b => b.id == id && b.id_estacion == idEstacion).Select(
                 b => new RegLimpiezaDiarioDTO
                 {
                     id = b.id,
@@ -111,7 +111,8 @@ namespace API_RALMEREL.Bitacoras
 
         public async Task<object> UpdateBitaLimpieza(BitacoraLimpiezaDTO bita, int idEstacion)
         {
-            var newBita = await _context.bita_reg_limpieza_varias.FirstOrDefaultAsync(b => b.id == bita.id && b.id_estacion == idEstacion);
+            var newBita = await _context.bita_reg_limpieza_varias.FirstOrDefaultAsync(b => b.id == bita.id && b.id_estacion == idEstacion)
+                ?? throw new Exception("ERROR: No fue posible encontrar el registro de la bitácora");
             newBita.fecha_operacion = Convert.ToDateTime(bita.fecha_operacion);
             newBita.notas = bita.notas;
             newBita.supervisado_por = bita.supervisado_por is null ? null : Utils.ConvertFormFileToByte(bita.supervisado_por);
@@ -186,7 +187,7 @@ namespace API_RALMEREL.Bitacoras
                 }
                 await _context.SaveChangesAsync();
 
-                return await getRespuestasLimpiezaDiario(isSaved.id);
+                return await getRespuestasLimpiezaDiario(isSaved.id, idEstacion);
             }
 
             return new Exception("Error inesperado, no se guardo correctamente el registro");
@@ -220,9 +221,9 @@ namespace API_RALMEREL.Bitacoras
             return resp;
         }
 
-        public async Task<object> GetPeriodoLimpiezaDia(int id)
+        public async Task<object> GetPeriodoLimpiezaDia(int id, int idEstacion)
         {
-            var resp = await getRespuestasLimpiezaDiario(id);
+            var resp = await getRespuestasLimpiezaDiario(id, idEstacion);
 
             return resp;
         }
@@ -256,7 +257,7 @@ namespace API_RALMEREL.Bitacoras
             resp.modificacion = DateTime.Now;
             await _context.SaveChangesAsync();
 
-            var ress = await getRespuestasLimpiezaDiario(resp.id);
+            var ress = await getRespuestasLimpiezaDiario(resp.id, idEstacion);
 
             return ress;
 
@@ -264,7 +265,7 @@ namespace API_RALMEREL.Bitacoras
 
         public async Task<object> UpdateFirmaByDiaLimpiezaDiario(FirmaDiarioLimpieza data, int IdEstacion)
         {
-            var resp = await _context.bita_dias_limpiezas.FindAsync(data.id);
+            var resp = await _context.bita_dias_limpiezas.FirstOrDefaultAsync(d => d.id == data.id && d.id_reg_limpiezaNavigation.id_estacion == IdEstacion);
             if(resp is null)
             {
                 throw new Exception("ERROR: No fue posible encontrar el registro de la bitácora");
@@ -272,11 +273,11 @@ namespace API_RALMEREL.Bitacoras
             resp.hora_revision = string.IsNullOrEmpty(data.hora_revision) ? null : Utils.ConvertStringToTimeOnly(data.hora_revision);
             resp.supervisado = Utils.ConvertFormFileToByte(data.supervisado);
 
-            var updateP = await _context.bita_reg_limpieza_varias.Where(b => b.id == data.id_reg_limpieza && b.id_estacion == IdEstacion).FirstOrDefaultAsync();
+            var updateP = await _context.bita_reg_limpieza_varias.Where(b => b.id == resp.id_reg_limpieza && b.id_estacion == IdEstacion).FirstOrDefaultAsync();
             updateP.modificacion = DateTime.Now;
             await _context.SaveChangesAsync();
 
-            var ress = await getRespuestasLimpiezaDiario(resp.id_reg_limpieza);
+            var ress = await getRespuestasLimpiezaDiario(resp.id_reg_limpieza, IdEstacion);
 
             return ress;
         }
