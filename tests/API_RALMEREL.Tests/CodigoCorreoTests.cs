@@ -32,7 +32,11 @@ public class CodigoCorreoTests(ApiFactory api)
         var codigo = CodigoDelCorreo(email);
         Assert.Equal(codigo, await db.ExecuteScalarAsync<string>("SELECT codigo FROM usuario WHERE nom_usuario = @nom", new { nom }));
 
-        Assert.Equal(HttpStatusCode.BadRequest, (await client.GetAsync($"api/Login/ValidarCodigoRalmerel/{email}/000000x")).StatusCode);
+        for (var i = 0; i < 5; i++)
+            Assert.Equal(HttpStatusCode.BadRequest, (await client.GetAsync($"api/Login/ValidarCodigoRalmerel/{email}/000000x")).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await client.GetAsync($"api/Login/ValidarCodigoRalmerel/{email}/{codigo}")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"api/Login/solicitarCodigoRalmerel/{email}")).StatusCode);
+        codigo = CodigoDelCorreo(email);
         var sesion = await client.GetFromJsonAsync<JsonElement>($"api/Login/ValidarCodigoRalmerel/{email}/{codigo}");
         client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", sesion.GetProperty("token").GetString());
         var resp = await client.PostAsJsonAsync("api/Login/updatePassword", new { password = "Nueva2026x", codigo });
@@ -61,7 +65,8 @@ public class CodigoCorreoTests(ApiFactory api)
 
         Assert.Equal(HttpStatusCode.BadRequest, (await client.PostAsJsonAsync("api/Bitacoras/updatePassword", new { email, password = "sinmayuscula1", codigo })).StatusCode);
         Assert.Equal(HttpStatusCode.OK, (await client.PostAsJsonAsync("api/Bitacoras/updatePassword", new { email, password = "Clave2026x", codigo })).StatusCode);
-        Assert.True(await db.ExecuteScalarAsync<bool>("SELECT isActivate FROM estacion WHERE id = @idEstacion", new { idEstacion }));
+        Assert.True(await db.ExecuteScalarAsync<bool>("SELECT isActivate AND codigo_verificacion IS NULL FROM estacion WHERE id = @idEstacion", new { idEstacion }));
+        Assert.Equal(HttpStatusCode.BadRequest, (await client.GetAsync($"api/Login/ValidarCodigo/{email}/{codigo}")).StatusCode);
         var login = await api.CreateClient().GetFromJsonAsync<JsonElement>($"api/Login/loginSistemaBitacoras/{email}/Clave2026x");
         Assert.Equal(email, login.GetProperty("email").GetString());
         Assert.Equal(HttpStatusCode.BadRequest, (await client.GetAsync($"api/Login/solicitarCodigo/{email}")).StatusCode);

@@ -231,6 +231,7 @@ namespace API_RALMEREL.Controllers
                 string cod = RandomNumberString.RandomNumber(6);
                 user.codigo = cod;
                 await _context.SaveChangesAsync();
+                IntentosCodigo.Reiniciar("usuario:" + user.id);
 
                 var verifuser = await _context.usuarios.Where(e=> e.id == user.id).FirstOrDefaultAsync();
 
@@ -266,10 +267,9 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("ERROR: datos invalidos, verificalos");
                 }
 
-                var veref = await _context.estacions.Where(e => e.email_cuenta == email &&
-                e.codigo_verificacion == codigo).FirstOrDefaultAsync();
+                var veref = await _context.estacions.Where(e => e.email_cuenta == email).FirstOrDefaultAsync();
 
-                if (veref == null)
+                if (veref == null || !IntentosCodigo.Valido("estacion:" + veref.id, veref.codigo_verificacion, codigo))
                 {
                     return BadRequest("Código Invalido");
                 }
@@ -297,10 +297,9 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("ERROR: datos invalidos, verificalos");
                 }
 
-                var dbUser = await _context.usuarios.Where(e => e.email == email &&
-                e.codigo == codigo).FirstOrDefaultAsync();
+                var dbUser = await _context.usuarios.Where(e => e.email == email).FirstOrDefaultAsync();
 
-                if (dbUser == null)
+                if (dbUser == null || !IntentosCodigo.Valido("usuario:" + dbUser.id, dbUser.codigo, codigo))
                 {
                     return BadRequest("Código Invalido");
                 }

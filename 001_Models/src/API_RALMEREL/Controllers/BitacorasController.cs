@@ -64,13 +64,14 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("ERROR:Cliente no encontrado en el sistema, verificalo");
                 }
 
-                if(account.codigo_verificacion != data.codigo)
+                if(!IntentosCodigo.Valido("estacion:" + account.id, account.codigo_verificacion, data.codigo))
                 {
                     return BadRequest("No fue posible actualizar el password, código incorrecto");
                 }
 
                 account.clave = passwordEncrypt;
                 account.isActivate = true;
+                account.codigo_verificacion = null;
                 
                 await _context.SaveChangesAsync();
 

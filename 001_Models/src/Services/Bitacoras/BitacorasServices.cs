@@ -103,6 +103,7 @@ namespace API_RALMEREL.Bitacoras
             estacion.codigo_verificacion = cod;
 
             await _context.SaveChangesAsync();
+            IntentosCodigo.Reiniciar("estacion:" + estacion.id);
 
             var codigoVerificacion = await _context.estacions.Where(e => e.id == estacion.id).FirstOrDefaultAsync();
 
@@ -142,6 +143,7 @@ namespace API_RALMEREL.Bitacoras
             estacion.codigo_verificacion = cod;
 
             await _context.SaveChangesAsync();
+            IntentosCodigo.Reiniciar("estacion:" + estacion.id);
 
             var codigoVerificacion = await _context.estacions.Where(e => e.id == estacion.id).FirstOrDefaultAsync();
 
