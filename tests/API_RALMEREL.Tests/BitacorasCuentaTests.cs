@@ -57,6 +57,7 @@ public class BitacorasCuentaTests(ApiFactory api)
         var inspector = await api.Login(nom, "Inspector2026");
         var email = ApiFactory.Unico("n") + "@localhost";
         Assert.Equal(HttpStatusCode.BadRequest, (await inspector.PostAsJsonAsync("api/Bitacoras/createAccount", new { id_estacion = id, email })).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await inspector.GetAsync("api/Bitacoras/getUltimaSesionBitacora")).StatusCode);
         var admin = await api.Login();
         Assert.Equal(HttpStatusCode.BadRequest, (await admin.PostAsJsonAsync("api/Bitacoras/createAccount", new { id_estacion = id })).StatusCode);
         Assert.Null(await db.ExecuteScalarAsync<string>("SELECT email_cuenta FROM estacion WHERE id = @id", new { id }));

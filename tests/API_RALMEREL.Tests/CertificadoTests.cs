@@ -88,14 +88,14 @@ public class CertificadoTests(ApiFactory api)
         await c.PostAsJsonAsync("api/Certificado/insertEquipoProgramas", new[] { new { id = 0, id_certificado = cer, descripcion_equipo = "Consola Gilbarco" }, new { id = 0, id_certificado = cer, descripcion_equipo = "Programa Control v1" } }).Json();
         var ids = (await c.GetAsync($"api/Certificado/getEquipoProgramas/{cer}").Json()).EnumerateArray().Select(e => e.GetProperty("id").GetInt32()).Order().ToArray();
         Assert.Equal(2, ids.Length);
-        Assert.Contains("actualizaron", (await c.PostAsJsonAsync("api/Certificado/insertEquipoProgramas", new[] { new { id = ids[1], id_certificado = cer, descripcion_equipo = "Programa Control v2" } }).Json()).GetString());
+        Assert.Contains("actualizaron", (await c.PostAsJsonAsync("api/Certificado/insertEquipoProgramas", new[] { new { id = ids[1], id_certificado = cer, descripcion_equipo = "Programa Control v2" }, new { id = 0, id_certificado = cer, descripcion_equipo = "Sonda Veeder" } }).Json()).GetString());
 
         var quedan = await c.PostAsJsonAsync("api/Certificado/deleteEquipoProgramas", new { id = ids[0], id_certificado = cer }).Json();
-        Assert.Equal("Programa Control v2", Assert.Single(quedan.EnumerateArray()).GetProperty("descripcion_equipo").GetString());
+        Assert.Equal(["Programa Control v2", "Sonda Veeder"], quedan.EnumerateArray().Select(e => e.GetProperty("descripcion_equipo").GetString()));
         await c.PostAsJsonAsync("api/Certificado/deleteEquipoProgramas", new { id = ids[0], id_certificado = cer }).Json(HttpStatusCode.BadRequest);
-        Assert.Equal(ids[1], Assert.Single((await c.GetAsync($"api/Certificado/getEquipoProgramas/{cer}").Json()).EnumerateArray()).GetProperty("id").GetInt32());
+        Assert.Equal(ids[1], (await c.GetAsync($"api/Certificado/getEquipoProgramas/{cer}").Json())[0].GetProperty("id").GetInt32());
         using var db = ApiFactory.Db();
-        Assert.Equal(new[] { "Consola Gilbarco|1", "Programa Control v2|0" }, await db.QueryAsync<string>("SELECT CONCAT(descripcion_equipo, '|', baja) FROM equipo_prog_certificado WHERE id_certificado = @cer ORDER BY id", new { cer }));
+        Assert.Equal(new[] { "Consola Gilbarco|1", "Programa Control v2|0", "Sonda Veeder|0" }, await db.QueryAsync<string>("SELECT CONCAT(descripcion_equipo, '|', baja) FROM equipo_prog_certificado WHERE id_certificado = @cer ORDER BY id", new { cer }));
     }
 
     [Fact]
@@ -153,6 +153,7 @@ public class CertificadoTests(ApiFactory api)
         var reqs = await Requerimientos();
         var req = reqs[0];
         var pdf = $"api/Certificado/getCertificadoPDF/{sol}/{cer}";
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.CreateClient().GetAsync(pdf)).StatusCode);
         Assert.Contains(" G)", (await c.GetAsync(pdf).Json(HttpStatusCode.BadRequest)).GetString());
         using var db = ApiFactory.Db();
         await db.ExecuteAsync(@"INSERT INTO cumplimiento_certificado (id_certificado, id_requerimiento, opinion, detalle) VALUES (@cer, @req, 'FAVORABLE', 'Consola'), (@otro, @req2, 'DESFAVORABLE', 'Otro');

@@ -45,6 +45,7 @@ public class ClienteTests(ApiFactory api)
         Assert.Equal("Activo", todos.EnumerateArray().Single(c => c.GetProperty("rfc").GetString() == fisica.ToUpper()).GetProperty("c_Estado").GetString());
         Assert.Equal([fisica.ToUpper()], Campo(await client.GetFromJsonAsync<JsonElement>($"api/Cliente/getClientes/{fisica}"), "rfc"));
         Assert.Equal(moral.ToUpper(), (await client.GetFromJsonAsync<JsonElement>($"api/Cliente/getCliente/{moral}")).GetProperty("rfc").GetString());
+        Assert.Equal(HttpStatusCode.Unauthorized, (await api.CreateClient().GetAsync($"api/Cliente/getCliente/{moral}")).StatusCode);
 
         Assert.Contains("se ha dado de baja", await client.GetStringAsync($"api/Cliente/deleteCliente/{moral}"));
         Assert.True(await db.ExecuteScalarAsync<bool>("SELECT baja FROM cliente WHERE rfc = @moral", new { moral }));

@@ -25,7 +25,8 @@ public class ConfiguracionTests(ApiFactory api)
         Assert.Equal(2, (await client.GetFromJsonAsync<JsonElement>($"api/Configuracion/getRevisionByDoc/{doc}")).GetArrayLength());
         var vigentes = Con(await client.GetFromJsonAsync<JsonElement>("api/Configuracion/getRevisionAll/1"), "doc", doc);
         Assert.Equal(2, vigentes.Single().GetProperty("num_revision").GetInt32());
-        Assert.False((await client.GetFromJsonAsync<JsonElement>("api/Configuracion/getCurrentRevision")).GetProperty("baja").GetBoolean());
+        var actual = await client.GetFromJsonAsync<JsonElement>("api/Configuracion/getCurrentRevision");
+        Assert.Equal((doc, false), (actual.GetProperty("doc").GetString(), actual.GetProperty("baja").GetBoolean()));
         using var db = ApiFactory.Db();
         Assert.Equal("1:1,2:0", string.Join(",", await db.QueryAsync<string>("SELECT CONCAT(num_revision, ':', baja) FROM revision WHERE doc = @doc ORDER BY id", new { doc })));
     }
@@ -85,10 +86,15 @@ public class ConfiguracionTests(ApiFactory api)
         var test = await client.GetFromJsonAsync<JsonElement>("Home/test");
         Assert.Equal("Development", test.GetProperty("entornoActual").GetString());
         Assert.Equal("Database=ralmerel_test", test.GetProperty("var2").GetString());
+        Assert.Equal("localhost", test.GetProperty("var3").GetProperty("host").GetString());
+        Assert.False(test.GetProperty("var3").TryGetProperty("password", out _));
 
-        var archivos = await client.GetFromJsonAsync<string[]>("api/Configuracion/getListLogs");
-        var log = await client.GetFromJsonAsync<JsonElement>($"api/Configuracion/readFileLogs/{archivos!.Max()}");
+        Assert.Equal(HttpStatusCode.Unauthorized, (await client.GetAsync("api/Configuracion/getListLogs")).StatusCode);
+        var admin = await api.Login();
+        var archivos = await admin.GetFromJsonAsync<string[]>("api/Configuracion/getListLogs");
+        Assert.Equal(HttpStatusCode.Unauthorized, (await client.GetAsync($"api/Configuracion/readFileLogs/{archivos!.Max()}")).StatusCode);
+        var log = await admin.GetFromJsonAsync<JsonElement>($"api/Configuracion/readFileLogs/{archivos!.Max()}");
         Assert.Contains("/api/Configuracion/ambiente", log.GetProperty("content").GetString());
-        Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("api/Configuracion/readFileLogs/no-existe.txt")).StatusCode);
+        Assert.Equal(HttpStatusCode.NotFound, (await admin.GetAsync("api/Configuracion/readFileLogs/no-existe.txt")).StatusCode);
     }
 }

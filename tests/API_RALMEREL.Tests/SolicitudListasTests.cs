@@ -58,9 +58,14 @@ public class SolicitudListasTests(ApiFactory api)
         var nom = ApiFactory.Unico("insp");
         using (var db = ApiFactory.Db())
             await db.ExecuteAsync("INSERT INTO usuario (nombre, nom_usuario, email, password, id_tipo, baja) VALUES ('Inspector Usuario', @nom, 'insp@localhost', SHA1('Clave2026'), 3, 0)", new { nom });
-        await Orden(idEstacion, credencial);
+        var (ajena, numAjena) = await Orden(idEstacion, credencial);
         var (propia, _) = await Orden(idEstacion, credencial, nom);
         var client = await api.Login(nom, "Clave2026");
+        Assert.Equal(HttpStatusCode.NoContent, (await client.GetAsync($"api/SolicitudServicio/getSolicitudServicio/{ajena}")).StatusCode);
+        var cambio = new { id = ajena, num_orden_servicio = ApiFactory.Unico("OS"), clave_inspector = credencial, fecha_solicitud = "2026-12-05", nombre_solicitante = "Otro" };
+        Assert.Equal(HttpStatusCode.BadRequest, (await client.PostAsJsonAsync("api/SolicitudServicio/updateSolicitud", cambio)).StatusCode);
+        using (var db = ApiFactory.Db())
+            Assert.Equal(numAjena, await db.ExecuteScalarAsync<string>("SELECT num_orden_servicio FROM solicitud_servicio WHERE id = @ajena", new { ajena }));
 
         var todas = await client.GetFromJsonAsync<JsonElement>("api/SolicitudServicio/getAllSolicitudServicio/desc");
         Assert.Equal([propia], Ids(todas));
@@ -87,6 +92,9 @@ public class SolicitudListasTests(ApiFactory api)
         var perdida = await client.PostAsJsonAsync("api/SolicitudServicio/updateSolicitud", cambio with { id = 0 });
         Assert.Equal(HttpStatusCode.BadRequest, perdida.StatusCode);
         Assert.Contains("no fue posible encontrarla", await perdida.Content.ReadAsStringAsync());
+        var (otra, numOtra) = await Orden(idEstacion, credencial);
+        var repetido = await client.PostAsJsonAsync("api/SolicitudServicio/updateSolicitud", cambio with { id = otra, num_orden_servicio = num });
+        Assert.Contains("Ya existe una orden creada", await repetido.Content.ReadAsStringAsync());
 
         var leida = await client.GetFromJsonAsync<JsonElement>($"api/SolicitudServicio/getSolicitudServicio/{id}");
         Assert.Equal("2026-12-05", leida.GetProperty("fecha_solicitud").GetString());
@@ -94,5 +102,6 @@ public class SolicitudListasTests(ApiFactory api)
         using var db = ApiFactory.Db();
         var fila = await db.QuerySingleAsync<(string, DateTime, string)>("SELECT num_orden_servicio, fecha_solicitud, usuario_ultima_modificacion FROM solicitud_servicio WHERE id = @id", new { id });
         Assert.Equal((num, new DateTime(2026, 12, 5), "Administrador"), fila);
+        Assert.Equal(numOtra, await db.ExecuteScalarAsync<string>("SELECT num_orden_servicio FROM solicitud_servicio WHERE id = @otra", new { otra }));
     }
 }

@@ -14,7 +14,10 @@ public class SolicitudServicioTests(ApiFactory api)
         var (credencial, rfc, idEstacion) = await ApiFactory.DatosBase();
         var client = await api.Login();
         var orden = ApiFactory.Unico("OS");
-        var solicitud = new { num_orden_servicio = orden, id_estacion = idEstacion, clave_inspector = credencial, fecha_solicitud = "2026-12-01", nombre_solicitante = "Juan Pérez", nom_usuario = "admin" };
+        var otro = ApiFactory.Unico("u").ToLower();
+        using var db = ApiFactory.Db();
+        await db.ExecuteAsync("INSERT INTO usuario (nombre, nom_usuario, email, password, id_tipo, baja) VALUES ('Otro Usuario', @otro, CONCAT(@otro, '@localhost'), SHA1('Otro2026X'), 3, 0)", new { otro });
+        var solicitud = new { num_orden_servicio = orden, id_estacion = idEstacion, clave_inspector = credencial, fecha_solicitud = "2026-12-01", nombre_solicitante = "Juan Pérez", nom_usuario = otro };
 
         var resp = await client.PostAsJsonAsync("api/SolicitudServicio/insertSolicitudServicio", solicitud);
         Assert.Equal(HttpStatusCode.OK, resp.StatusCode);
@@ -29,8 +32,7 @@ public class SolicitudServicioTests(ApiFactory api)
         var id = pdf.GetProperty("id").GetInt32();
         var otraVez = await client.GetFromJsonAsync<JsonElement>($"api/SolicitudServicio/getSolicitudServicioPDF/{id}");
         Assert.Equal(orden, otraVez.GetProperty("num_orden_servicio").GetString());
-        using var db = ApiFactory.Db();
-        Assert.Equal(idEstacion, await db.ExecuteScalarAsync<int>("SELECT id_estacion FROM solicitud_servicio WHERE num_orden_servicio = @orden", new { orden }));
+        Assert.Equal($"{idEstacion} admin", await db.ExecuteScalarAsync<string>("SELECT CONCAT(s.id_estacion, ' ', u.nom_usuario) FROM solicitud_servicio s JOIN usuario u ON u.id = s.id_usuario WHERE num_orden_servicio = @orden", new { orden }));
 
         var repetida = await client.PostAsJsonAsync("api/SolicitudServicio/insertSolicitudServicio", solicitud);
         Assert.Equal(HttpStatusCode.BadRequest, repetida.StatusCode);

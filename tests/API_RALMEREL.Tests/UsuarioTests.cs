@@ -87,5 +87,15 @@ public class UsuarioTests(ApiFactory api)
         Assert.Equal(HttpStatusCode.BadRequest, cambio.StatusCode);
         using var db = ApiFactory.Db();
         Assert.Equal(1, await db.ExecuteScalarAsync<int>("SELECT password = SHA1('Gerente2026X') FROM usuario WHERE nom_usuario = @otro", new { otro }));
+
+        var nuevo = ApiFactory.Unico("n").ToLower();
+        foreach (var (ruta, datos) in new[] { ("insertUser", Datos(nuevo, "Nuevo Admin", 1, "Clave2026Z")), ("updateUser", Datos(nom, "Ya Admin", 1)), ("deleteUser", Datos(otro)), ("enabledUser", Datos(otro)) })
+        {
+            if (ruta == "enabledUser") await db.ExecuteAsync("UPDATE usuario SET baja = 1 WHERE nom_usuario = @otro", new { otro });
+            var resp = await client.PostAsJsonAsync("api/Usuario/" + ruta, datos);
+            Assert.Equal("ERROR:Usuario No tiene permiso para realizar esta petición", await resp.Content.ReadAsStringAsync());
+        }
+        Assert.Equal(0, await db.ExecuteScalarAsync<int>("SELECT COUNT(*) FROM usuario WHERE nom_usuario = @nuevo", new { nuevo }));
+        Assert.Equal(["3 0", "2 1"], await db.QueryAsync<string>("SELECT CONCAT(id_tipo, ' ', baja) FROM usuario WHERE nom_usuario IN (@nom, @otro) ORDER BY id", new { nom, otro }));
     }
 }

@@ -199,7 +199,7 @@ public class ConfiguracionController : BaseController
         try
         {
             //obtenemos la revision activa en la base de datos
-            revision revision = await _context.revisions.Where(r => r.baja == false).FirstOrDefaultAsync();
+            revision revision = await _context.revisions.Where(r => r.baja == false).OrderByDescending(r => r.id).FirstOrDefaultAsync();
             return Ok(revision);
         }
         catch (Exception e)
@@ -272,6 +272,10 @@ public class ConfiguracionController : BaseController
             if (datos.id > 0)
             {
                 var norma = await _context.cnormatividads.FindAsync(Convert.ToInt32(datos.id));
+                if (norma == null)
+                {
+                    return BadRequest("ERROR:Datos nulos o invalidos");
+                }
                 norma.normatividad = datos.normatividad;
                 await _context.SaveChangesAsync();
             }
@@ -304,6 +308,10 @@ public class ConfiguracionController : BaseController
             if (id > 0)
             {
                 cnormatividad norma = await _context.cnormatividads.FindAsync(id);
+                if (norma == null)
+                {
+                    return BadRequest("ERROR:Datos nulos o invalidos");
+                }
                 norma.baja = true;
                 await _context.SaveChangesAsync();
 
@@ -331,6 +339,10 @@ public class ConfiguracionController : BaseController
             if (id > 0)
             {
                 cnormatividad norma = await _context.cnormatividads.FindAsync(id);
+                if (norma == null)
+                {
+                    return BadRequest("ERROR:Datos nulos o invalidos");
+                }
                 norma.baja = false;
                 await _context.SaveChangesAsync();
 
@@ -376,7 +388,6 @@ public class ConfiguracionController : BaseController
 
     //obtener el los logs para detectar errores que no aparecen en el prod
     [HttpGet("getListLogs")]
-    [AllowAnonymous]
     public IActionResult GetLogFiles()
     {
         if (!Directory.Exists(_logDirectory))
@@ -394,7 +405,6 @@ public class ConfiguracionController : BaseController
 
     // Obtener el contenido de un archivo de log específico
     [HttpGet("readFileLogs/{fileName}")]
-    [AllowAnonymous]
     public IActionResult ReadLogFile(string fileName)
     {
         var filePath = Path.Combine(_logDirectory, Path.GetFileName(fileName));

@@ -112,6 +112,10 @@ namespace API_RALMEREL.Controllers
                 }
 
                 estacion account = await _context.estacions.Include(e => e.rfc_clienteNavigation).FirstOrDefaultAsync(e=>e.id == a.id_estacion);
+                if (account == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
 
                 account.email_cuenta = a.email;
                 account.fecha_creacion = DateTime.Now;
@@ -167,6 +171,10 @@ namespace API_RALMEREL.Controllers
                 }
 
                 estacion account = await _context.estacions.FirstOrDefaultAsync(a => a.id == idEstacion && a.rfc_cliente == rfcCliente);
+                if (account == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
                 if (string.IsNullOrEmpty(account.clave))
                 {
                     return BadRequest("La cuenta con nombre " + account.nombre_estacion + ", no puede ser activada, primero el cliente debe de registrar sus credenciales de acceso.");
@@ -198,6 +206,10 @@ namespace API_RALMEREL.Controllers
                 }
 
                 estacion account = await _context.estacions.FirstOrDefaultAsync(a => a.id == idEstacion && a.rfc_cliente == rfcCliente);
+                if (account == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
 
                 account.isActivate = false;
                 await _context.SaveChangesAsync();
@@ -218,6 +230,13 @@ namespace API_RALMEREL.Controllers
             
             try
             {
+                string nomUser = GetNomUsuarioByHeader();
+                Usuario user = await GetUsuario(nomUser);
+                if (user.id_tipo != 1)
+                {
+                    return BadRequest("ERROR:Usuario no esta Autorizado para realizar esta acción.");
+                }
+
                 var ultimas_sesiones = await _context.estacions.Select(e => new
                 {
 

@@ -197,7 +197,6 @@ namespace API_RALMEREL.Controllers
 
 
         [HttpGet("getCliente/{rfc}")]
-        [AllowAnonymous]
         public async Task<IActionResult> GetCliente(string rfc)
         {
             try

@@ -50,7 +50,7 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("ERROR:No fue posible crear la Orden de Servicio, no se encontraron datos del número de Revicion.");
                 }
                 solServicio.id_empresa = await _context.empresas.Select(e => e.id).FirstAsync();
-                Usuario user = await GetUsuario(solicitud.nom_usuario);
+                Usuario user = await GetUsuario(GetNomUsuarioByHeader());
                 solServicio.id_usuario = user.id;
                 solServicio.id_revision = rev.id;
                 solServicio.fecha_ultima_modificacion = DateTime.Now;
@@ -79,10 +79,14 @@ namespace API_RALMEREL.Controllers
                 String nom_user = GetNomUsuarioByHeader();
                 Usuario user = await GetUsuario(nom_user);
                 solicitud_servicio sol = await _context.solicitud_servicios.FindAsync(solicitud.id);
-                if (sol == null)
+                if (sol == null || (user.id_tipo == 3 && sol.id_usuario != user.id))
                 {
                     return BadRequest("La solicitud no fue posible encontrarla, verificalo");
 
+                }
+                if (await _context.solicitud_servicios.AnyAsync(s => s.num_orden_servicio == solicitud.num_orden_servicio && s.id != sol.id))
+                {
+                    return BadRequest("Ya existe una orden creada con el numero " + solicitud.num_orden_servicio + ", captura el numero de orden correcto.");
                 }
                 sol.num_orden_servicio = solicitud.num_orden_servicio;
                 sol.nombre_solicitante = solicitud.nombre_solicitante;
@@ -109,11 +113,12 @@ namespace API_RALMEREL.Controllers
                 {
                     return BadRequest("ERROR: datos inválidos, nulos o vacios");
                 }
+                Usuario user = await GetUsuario(GetNomUsuarioByHeader());
                 var solicitud_servicio = await _context.solicitud_servicios
                                           .AsNoTracking()
                                           .Include(s => s.id_estacionNavigation)
                                           .ThenInclude(s => s.rfc_clienteNavigation)
-                                          .Where(s => s.id == id).FirstOrDefaultAsync();
+                                          .Where(s => s.id == id && (user.id_tipo != 3 || s.id_usuario == user.id)).FirstOrDefaultAsync();
                 return Ok(solicitud_servicio);
             }
             catch (Exception ex)

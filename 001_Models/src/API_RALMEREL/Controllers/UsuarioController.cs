@@ -37,6 +37,13 @@ namespace API_RALMEREL.Controllers
             return Ok(usuariosDTO);
         }
 
+        //El usuario de tipo 3 no tiene permiso para administrar usuarios
+        private async Task<bool> SinPermiso()
+        {
+            var u = await GetUsuario(GetNomUsuarioByHeader());
+            return u.id_tipo == 3;
+        }
+
         //Muestra todos los tipos de usuarios existententes como un arreglo
         [HttpGet("getTipoUsuario")]
         public async Task<IActionResult> GetTipoUsuario()
@@ -61,6 +68,10 @@ namespace API_RALMEREL.Controllers
                 if (userDTO == null)
                 {
                     return BadRequest("Datos invalidos o vacios verifica.");
+                }
+                if (await SinPermiso())
+                {
+                    return BadRequest("ERROR:Usuario No tiene permiso para realizar esta petición");
                 }
                 //Se valida la contraseña que tenga los caracteres requeridos
                 if (!Validaciones.Password(userDTO.password))
@@ -114,6 +125,10 @@ namespace API_RALMEREL.Controllers
                 if (userDTO == null)
                 {
                     return BadRequest("Datos invalidos o vacios verifica.");
+                }
+                if (await SinPermiso())
+                {
+                    return BadRequest("ERROR:Usuario No tiene permiso para realizar esta petición");
                 }
                 //Se valida que nombre de usuario y correo existan, si existen se le asigna un cambio, en el id tipo de usuario y nombre del usuario.
                 var user = await _context.usuarios.Where(u => u.nom_usuario.ToLower() == userDTO.nom_usuario.ToLower() && u.email.ToLower() == userDTO.email.ToLower()).FirstOrDefaultAsync();
@@ -171,6 +186,10 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("ERROR:Formato de contraseña incorrecto, La contraseña debe de contener al menos 1 Mayuscula, 1 Número y al menos 8 caracteres y como maximo 20"); //Si no pasa la validacion se envia mensaje de error.
                 }
                 var usuario = await _context.usuarios.Where(u => u.nom_usuario.ToLower() == userDTO.nom_usuario.ToLower() && u.email.ToLower() == userDTO.email.ToLower()).FirstOrDefaultAsync();
+                if (usuario == null)
+                {
+                    return BadRequest("ERROR:No fue posible localizar al usuario con los datos enviados, intenta nuevamente, si el error persiste reporta a soporte.");
+                }
                 var pass = Encrypt.GetSHA1(userDTO.password);
                 if (string.IsNullOrEmpty(pass))
                 {
@@ -195,6 +214,10 @@ namespace API_RALMEREL.Controllers
                 if (userDTO == null)
                 {
                     return BadRequest("Datos invalidos o vacios verifica.");
+                }
+                if (await SinPermiso())
+                {
+                    return BadRequest("ERROR:Usuario No tiene permiso para realizar esta petición");
                 }
                 var user = await _context.usuarios.Where(u => u.nom_usuario.ToLower() == userDTO.nom_usuario.ToLower() && u.email.ToLower() == userDTO.email.ToLower()).FirstOrDefaultAsync();
                 if (user == null)
@@ -226,6 +249,10 @@ namespace API_RALMEREL.Controllers
                 if (userDTO == null)
                 {
                     return BadRequest("Datos invalidos o vacios verifica.");
+                }
+                if (await SinPermiso())
+                {
+                    return BadRequest("ERROR:Usuario No tiene permiso para realizar esta petición");
                 }
                 var user = await _context.usuarios.Where(u => u.nom_usuario.ToLower() == userDTO.nom_usuario.ToLower() && u.email.ToLower() == userDTO.email.ToLower()).FirstOrDefaultAsync();
                 if (user == null)

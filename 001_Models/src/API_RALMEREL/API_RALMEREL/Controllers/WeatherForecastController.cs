@@ -39,7 +39,7 @@ public class WeatherForecastController : BaseController
         string connectionString = _configuration.GetConnectionString("MySqlConnectionRalmerel");
         string enviromentName = _environment.EnvironmentName;
 
-        return Ok(new { EntornoActual = enviromentName, Var1 = mivariable, Var2 = connectionString.Split(";")[2], Var3 = _smtpSettings });
+        return Ok(new { EntornoActual = enviromentName, Var1 = mivariable, Var2 = connectionString.Split(";")[2], Var3 = new { _smtpSettings.Host, _smtpSettings.Port, _smtpSettings.From, _smtpSettings.SenderName } });
     }
 
 }

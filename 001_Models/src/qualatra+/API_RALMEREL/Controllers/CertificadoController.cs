@@ -133,13 +133,13 @@ namespace API_RALMEREL.Controllers
             {
                 dynamic datos = JsonToDynamic.ConvertirJsonElementADinamico(datosJson);
 
-                int idCer = Convert.ToInt32(datos.id_certificado);
-                string rfc = Convert.ToString(datos.rfc);
-
                 if (datos == null)
                 {
                     return BadRequest("ERROR: Datos inválidos o nulos, verificalos");
                 }
+
+                int idCer = Convert.ToInt32(datos.id_certificado);
+                string rfc = Convert.ToString(datos.rfc);
 
                 var existe = await _context.provedores_certificados.AsNoTracking()
                     .Where(p => p.id_certificado == idCer && p.rfc == rfc)
@@ -197,13 +197,13 @@ namespace API_RALMEREL.Controllers
             {
                 dynamic datos = JsonToDynamic.ConvertirJsonElementADinamico(datosJson);
 
-                int idCer = Convert.ToInt32(datos.id_certificado);
-                string rfc = Convert.ToString(datos.rfc);
-
                 if (datos == null)
                 {
                     return BadRequest("ERROR: Datos inválidos o nulos, verificalos");
                 }
+
+                int idCer = Convert.ToInt32(datos.id_certificado);
+                string rfc = Convert.ToString(datos.rfc);
 
                 provedores_certificado existe = await _context.provedores_certificados
                     .Where(p => p.id_certificado == idCer && p.rfc == rfc && p.baja == false)
@@ -258,6 +258,10 @@ namespace API_RALMEREL.Controllers
                         {
                             equipoExistente.descripcion_equipo = updatedEquipo.descripcion_equipo;
                             equiposActualizados.Add(equipoExistente);
+                        }
+                        else if (updatedEquipo.id == 0)
+                        {
+                            equiposActualizados.Add(new equipo_prog_certificado { id_certificado = updatedEquipo.id_certificado, descripcion_equipo = updatedEquipo.descripcion_equipo, baja = false });
                         }
                     }
 
@@ -376,7 +380,6 @@ namespace API_RALMEREL.Controllers
                     .ToArrayAsync();
 
                 _context.normatividad_certificados.RemoveRange(normatividadAnterior);
-                await _context.SaveChangesAsync();
 
                 var nuevaNormatividad = nDTO.Select(norma => new normatividad_certificado
                 {
@@ -611,7 +614,6 @@ namespace API_RALMEREL.Controllers
         }
 
         [HttpGet("getCertificadoPDF/{idSol}/{idCer}")]
-        [AllowAnonymous]
         public async Task<IActionResult> GetCertificadoPDF(int idSol, int idCer)
         {
             try
@@ -639,7 +641,7 @@ namespace API_RALMEREL.Controllers
                     }
 
                     var equipos = await _context.equipo_prog_certificados.AsNoTracking()
-                        .Where(p => p.id_certificado == idCer)
+                        .Where(p => p.id_certificado == idCer && p.baja == false)
                         .ToArrayAsync();
 
                     if (equipos.Length == 0)
@@ -648,7 +650,7 @@ namespace API_RALMEREL.Controllers
                     }
 
                     var proveedores = await _context.provedores_certificados.AsNoTracking()
-                        .Where(p => p.id_certificado == idCer)
+                        .Where(p => p.id_certificado == idCer && p.baja == false)
                         .ToArrayAsync();
 
                     if (proveedores.Length == 0)
