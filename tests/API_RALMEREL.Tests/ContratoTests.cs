@@ -36,6 +36,10 @@ public class ContratoTests(ApiFactory api)
         Assert.Equal(idContrato, Assert.Single(lista.EnumerateArray()).GetProperty("id").GetInt32());
         Assert.Equal(rfc, lista[0].GetProperty("rfc_cliente").GetString());
         Assert.Equal("Administrador", lista[0].GetProperty("usuario").GetString());
+        await db.ExecuteAsync(@"INSERT INTO contrato_servicio (id_empresa, id_solicitud, fecha_creacion, fecha_contrato, cancelado, id_revision)
+            SELECT id_empresa, id_solicitud, NOW(), fecha_contrato, 1, id_revision FROM contrato_servicio WHERE id = @idContrato", new { idContrato });
+        lista = await client.GetFromJsonAsync<JsonElement>($"api/Contrato/getAllContratoByOrden/{id}");
+        Assert.Equal(["Activo", "Cancelado"], lista.EnumerateArray().Select(c => c.GetProperty("cancelado").GetString()).Order());
     }
 
     [Fact]

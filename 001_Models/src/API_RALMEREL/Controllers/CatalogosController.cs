@@ -66,6 +66,10 @@ namespace API_RALMEREL.Controllers
                     HttpResponseMessage response = await client.GetAsync(url);
 
                     var result = await response.Content.ReadAsStringAsync();
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        return BadRequest(result);
+                    }
                     return Ok(result);                    
                 }
                 

@@ -339,6 +339,10 @@ namespace API_RALMEREL.Controllers
                     return BadRequest("Datos invalidos, el objeto no puede recibirse nulo");
                 }
                 var estacion = _context.estacions.FirstOrDefault(e => e.id == dto.id);
+                if (estacion == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
                 estacion.codigo_estacion = dto.codigo_estacion;
                 estacion.codigo_interno = dto.codigo_interno;
                 estacion.cp = dto.cp;
@@ -493,6 +497,10 @@ namespace API_RALMEREL.Controllers
             try
             {
                 var soli = await _context.solicitud_servicios.FindAsync(idSolicitud);
+                if (soli == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
                 var equipos = await _context.equipos_detalles.Where(e => e.id_estacion == soli.id_estacion)
                     .Select(e => new { descripcion_equipo = string.Format("{0} {1}", e.descripcion, e.identificador) })
                     .ToArrayAsync();
@@ -578,6 +586,10 @@ namespace API_RALMEREL.Controllers
                 if (e.id > 0)
                 {
                     var equipo = _context.equipos_detalles.FirstOrDefault(d => d.id == e.id);
+                    if (equipo == null)
+                    {
+                        return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                    }
 
                     equipo.id_estacion = e.id_estacion;
                     equipo.baja = false;
@@ -679,7 +691,7 @@ namespace API_RALMEREL.Controllers
                     var cEquipoClasificacion = new cequipo_clasificacion()
                     {
                         id = await _clienteService.GetNextIDClasificacion(),
-                        descripcion = clasificacion, 
+                        descripcion = valor, 
                         baja = false
                     };
                     
@@ -914,6 +926,10 @@ namespace API_RALMEREL.Controllers
                 }
 
                 var profile = await _context.cequipos.FindAsync(equipo.id);
+                if (profile == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
 
                 profile.capacidad = equipo.capacidad;
                 profile.descripcion = equipo.descripcion;
@@ -960,7 +976,7 @@ namespace API_RALMEREL.Controllers
                 await _context.SaveChangesAsync();
 
 
-                return Ok(await _clienteService.GetTipoEquipoString());
+                return Ok(await _clienteService.GetEquipos());
             }
             catch (Exception ex)
             {

@@ -48,6 +48,11 @@ namespace API_RALMEREL.Controllers
                     .Where(s => s.id == contratoDTO.id_solicitud)
                     .FirstOrDefaultAsync();
 
+                if (solicitud == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
+
                 if (contratoDTO.fecha_contrato < solicitud.fecha_solicitud)
                 {
                     return BadRequest("ERROR: La fecha del contrato debe ser mayor o igual a la fecha de la solicitud.");
@@ -110,6 +115,10 @@ namespace API_RALMEREL.Controllers
                 var user = await GetUsuario(userName);
 
                 var contrato = await _context.contrato_servicios.FindAsync(id);
+                if (contrato == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
 
                 //Modificación de valores antes de guardar
                
@@ -174,6 +183,11 @@ namespace API_RALMEREL.Controllers
                     .AsNoTracking()
                     .Where(s => s.id == actaDTO.id_solicitud)
                     .FirstOrDefaultAsync();
+
+                if (solicitud == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
 
                 if (actaDTO.fecha_acta < solicitud.fecha_solicitud)
                 {
@@ -241,6 +255,10 @@ namespace API_RALMEREL.Controllers
                 var user = await GetUsuario(userName);
 
                 var acta = await _context.acta_recepcions.FindAsync(id);
+                if (acta == null)
+                {
+                    return BadRequest("ERROR: No se encontraron registros, verifica los datos enviados");
+                }
 
                 //Modificación de valores antes de guardar
             

@@ -42,6 +42,10 @@ namespace API_RALMEREL.Controllers
                 if (listaDTO.tipo_lista =="A")
                 {
                     var _contrato = await _context.contrato_servicios.AsNoTracking().Where(s => s.id_solicitud == listaDTO.id_solicitud).FirstOrDefaultAsync();
+                    if (_contrato == null)
+                    {
+                        return BadRequest("ERROR: No se encontró el Contrato de la orden de servicio, verifica los datos.");
+                    }
                     if(DateOnly.FromDateTime(listaDTO.fecha_recopila) < _contrato.fecha_contrato)
                     {
                         return BadRequest("ERROR:La fecha de recopilacion debe ser mayor a la fecha de contrato");
@@ -112,6 +116,10 @@ namespace API_RALMEREL.Controllers
 
                 if(listaDTO.tipo_lista == "A") {
                     var _contrato = await _context.contrato_servicios.AsNoTracking().Where(s => s.id_solicitud == listaDTO.id_solicitud).FirstOrDefaultAsync();
+                    if (_contrato == null)
+                    {
+                        return BadRequest("ERROR: No se encontró el Contrato de la orden de servicio, verifica los datos.");
+                    }
                     if (DateOnly.FromDateTime(listaDTO.fecha_recopila) < _contrato.fecha_contrato)
                     {
                         return BadRequest("ERROR:La fecha de recopilacion debe ser mayor a la fecha de contrato");
@@ -332,7 +340,8 @@ namespace API_RALMEREL.Controllers
                 foreach (var respuesta in respuestas)
                 {
                     var _respuesta = await _context.lista_a_respuestas.Where(r => r.id_lista_inspeccion == respuesta.id_lista_inspeccion
-                    && r.id_pregunta_a == respuesta.id_pregunta_a).FirstOrDefaultAsync();
+                    && r.id_pregunta_a == respuesta.id_pregunta_a).FirstOrDefaultAsync()
+                    ?? _context.lista_a_respuestas.Add(new lista_a_respuesta { id_lista_inspeccion = respuesta.id_lista_inspeccion, id_pregunta_a = respuesta.id_pregunta_a }).Entity;
                     _respuesta.respuesta = respuesta.respuesta;
                     _respuesta.descripcion = respuesta.descripcion;
                 }
@@ -459,7 +468,8 @@ namespace API_RALMEREL.Controllers
                 foreach (var respuesta in respuestas)
                 {
                     var _respuesta = await _context.lista_b_respuestas.Where(r => r.id_lista_inspeccion == respuesta.id_lista_inspeccion
-                    && r.id_pregunta_b == respuesta.id_pregunta).FirstOrDefaultAsync();
+                    && r.id_pregunta_b == respuesta.id_pregunta).FirstOrDefaultAsync()
+                    ?? _context.lista_b_respuestas.Add(new lista_b_respuesta { id_lista_inspeccion = respuesta.id_lista_inspeccion, id_pregunta_b = respuesta.id_pregunta }).Entity;
                     _respuesta.respuesta = respuesta.respuesta;
                     _respuesta.descripcion = respuesta.descripcion;
                     _respuesta.documentos = respuesta.documentos;
@@ -570,7 +580,8 @@ namespace API_RALMEREL.Controllers
                 foreach (var respuesta in respuestas)
                 {
                     var _respuesta = await _context.lista_c_respuestas.Where(r => r.id_lista_inspeccion == respuesta.id_lista_inspeccion
-                    && r.id_pregunta_c == respuesta.id_pregunta).FirstOrDefaultAsync();
+                    && r.id_pregunta_c == respuesta.id_pregunta).FirstOrDefaultAsync()
+                    ?? _context.lista_c_respuestas.Add(new lista_c_respuesta { id_lista_inspeccion = respuesta.id_lista_inspeccion, id_pregunta_c = respuesta.id_pregunta }).Entity;
                     _respuesta.respuesta = respuesta.respuesta;
                     _respuesta.descripcion = respuesta.descripcion;
                     _respuesta.documentos = respuesta.documentos;

@@ -116,7 +116,7 @@ namespace API_RALMEREL.Helpers
         /// </summary>
         public static string EncryptHashPassword(string password)
         {
-            string salt = "";
+            string salt = BCrypt.Net.BCrypt.GenerateSalt();
             return BCrypt.Net.BCrypt.HashPassword(password, salt);
         }
     }

@@ -34,7 +34,7 @@ namespace DatosMySql.Repositories
             string sql = $@"SELECT co.id,ss.num_orden_servicio,co.fecha_contrato,es.rfc_cliente,re.num_revision as revision,ss.nombre_solicitante,us.nombre as usuario, CASE WHEN co.cancelado = true THEN 'Cancelado' ELSE 'Activo' END AS cancelado
                         FROM contrato_servicio co INNER JOIN solicitud_servicio ss ON ss.id=co.id_solicitud INNER JOIN estacion es ON es.id=ss.id_estacion INNER JOIN usuario us ON us.id=ss.id_usuario INNER JOIN revision re ON ss.id_revision=re.id
                         WHERE co.id_solicitud=@idSolicitud
-                        GROUP BY co.id_solicitud";
+                        GROUP BY co.id";
             return await connection.QueryAsync<object>(sql, new { idSolicitud = idSolicitud });
         }
 

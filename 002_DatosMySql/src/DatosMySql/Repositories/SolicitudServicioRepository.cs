@@ -92,11 +92,11 @@ namespace DatosMySql.Repositories
             return await connection.QueryFirstOrDefaultAsync<object>(sql, new { idUsuario });
 
         }
-        public async Task<object> getContratoByID(int idUsuario)
+        public async Task<object> getContratoByID(int idContrato)
         {
             using var connection = dbConnection();
-            string sql = $"SELECT nombre,nom_usuario,email FROM usuario WHERE id=@idUsuario";
-            return await connection.QueryFirstOrDefaultAsync<object>(sql, new { idUsuario });
+            string sql = $"SELECT * FROM contrato_servicio WHERE id=@idContrato";
+            return await connection.QueryFirstOrDefaultAsync<object>(sql, new { idContrato });
 
         }
     }

@@ -94,12 +94,12 @@ namespace API_RALMEREL.Bitacoras
             bool result = false;
             try
             {
-                string body = string.Empty;
+                var subject = "RECORDATORIO DE BITÁCORA";
 
                 var body1 = await this.GetBodyEmailNotify(cliente);
 
                 SendMail mail = new SendMail(_smtpSettings);
-                var send = await mail.EnviarMailSimple(cliente.email_cuenta, cliente.email_notificacion, body, body1, cliente.nombre_estacion);
+                var send = await mail.EnviarMailSimple(cliente.email_cuenta, cliente.email_notificacion, subject, body1, cliente.nombre_estacion);
 
                 result = send;
             }
