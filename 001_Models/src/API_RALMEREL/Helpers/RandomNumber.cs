@@ -12,7 +12,7 @@ namespace API_RALMEREL.Helpers
             string r = "";
             for (int i = 0; i < length; i++)
             {
-                r += RandomNumberGenerator.GetInt32(0, 10).ToString();
+                r += RandomNumberGenerator.GetInt32(0, 9).ToString();
             }
             return r;
         }
