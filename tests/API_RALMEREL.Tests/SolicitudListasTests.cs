@@ -62,6 +62,8 @@ public class SolicitudListasTests(ApiFactory api)
         var (propia, _) = await Orden(idEstacion, credencial, nom);
         var client = await api.Login(nom, "Clave2026");
         Assert.Equal(HttpStatusCode.NoContent, (await client.GetAsync($"api/SolicitudServicio/getSolicitudServicio/{ajena}")).StatusCode);
+        Assert.Equal(HttpStatusCode.BadRequest, (await client.GetAsync($"api/SolicitudServicio/getSolicitudServicioPDF/{ajena}")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await client.GetAsync($"api/SolicitudServicio/getSolicitudServicioPDF/{propia}")).StatusCode);
         var cambio = new { id = ajena, num_orden_servicio = ApiFactory.Unico("OS"), clave_inspector = credencial, fecha_solicitud = "2026-12-05", nombre_solicitante = "Otro" };
         Assert.Equal(HttpStatusCode.BadRequest, (await client.PostAsJsonAsync("api/SolicitudServicio/updateSolicitud", cambio)).StatusCode);
         using (var db = ApiFactory.Db())

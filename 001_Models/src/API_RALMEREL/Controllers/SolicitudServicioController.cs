@@ -137,6 +137,11 @@ namespace API_RALMEREL.Controllers
                 {
                     return BadRequest("ERROR: datos inválidos, nulos o vacios");
                 }
+                Usuario user = await GetUsuario(GetNomUsuarioByHeader());
+                if (user.id_tipo == 3 && !await _context.solicitud_servicios.AnyAsync(s => s.id == id && s.id_usuario == user.id))
+                {
+                    return BadRequest("La solicitud no fue posible encontrarla, verificalo");
+                }
                 return Ok(await _solicitudService.GetSolicitudParaPDF(id));
             }
             catch (Exception ex)
