@@ -4,4 +4,4 @@ set -euo pipefail
 cd "$(dirname "$0")"
 bash database/setup.sh
 bash stubs/start.sh
-ASPNETCORE_ENVIRONMENT=Development exec dotnet run --project 001_Models/src --urls http://127.0.0.1:5000
+ASPNETCORE_ENVIRONMENT=Development exec dotnet run --project API_RALMEREL --urls http://127.0.0.1:5000
