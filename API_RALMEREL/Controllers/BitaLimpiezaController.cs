@@ -54,7 +54,7 @@ namespace API_RALMEREL.Controllers
         }
 
         [HttpPost("updateBitacora")]
-        public async Task<IActionResult> InsertBitacoraIT([FromForm] BitacoraLimpiezaDTO b)
+        public async Task<IActionResult> UpdateBitacora([FromForm] BitacoraLimpiezaDTO b)
         {
             try
             {

@@ -65,7 +65,7 @@ public class BitaMantenimientoController : BaseController
 
     //ENDPOINT: Registrar la bitacora existente, para completar el registro de la bitacora
     [HttpPost("updateMtoRegistro")]
-    public async Task<IActionResult> InsertBitacoraIT([FromForm] ModelBitacoraDTO.BitaMtoUpdDTO b)
+    public async Task<IActionResult> UpdateMtoRegistro([FromForm] ModelBitacoraDTO.BitaMtoUpdDTO b)
     {
         try
         {

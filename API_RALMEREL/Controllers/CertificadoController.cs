@@ -191,7 +191,7 @@ namespace API_RALMEREL.Controllers
         }
 
         [HttpPost("deleteProveedor")]
-        public async Task<IActionResult> DeleteEquiposProgramas([FromBody] JsonElement datosJson)
+        public async Task<IActionResult> DeleteProveedor([FromBody] JsonElement datosJson)
         {
             try
             {

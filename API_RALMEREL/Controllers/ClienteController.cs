@@ -228,7 +228,7 @@ namespace API_RALMEREL.Controllers
         }
 
         [HttpGet("deleteCliente/{rfc}")]
-        public async Task<IActionResult> DeleteEstacion(string rfc)
+        public async Task<IActionResult> DeleteCliente(string rfc)
         {
             try
             {
@@ -258,7 +258,7 @@ namespace API_RALMEREL.Controllers
         }
 
         [HttpGet("activateCliente/{rfc}")]
-        public async Task<IActionResult> ActivateEstacion(string rfc)
+        public async Task<IActionResult> ActivateCliente(string rfc)
         {
             try
             {
@@ -557,7 +557,7 @@ namespace API_RALMEREL.Controllers
 
 
         [HttpGet("getEquiposFilter/{tipo}")]
-        public async Task<IActionResult> GetClasificacionEquipos(int tipo)
+        public async Task<IActionResult> GetEquiposFilter(int tipo)
         {
             try
             {

@@ -141,7 +141,7 @@ namespace API_RALMEREL.Controllers
         }
 
         [HttpGet("getAllContratoByOrden/{id}")]
-        public async Task<IActionResult> GetContratoByOrdenPDF(int id)
+        public async Task<IActionResult> GetAllContratoByOrden(int id)
         {
             try
             {
