@@ -210,7 +210,6 @@ namespace API_RALMEREL.Bitacoras
             using (var memoryStream = new MemoryStream())
             {
                 await obj.firma.CopyToAsync(memoryStream);
-                var len = memoryStream.ToArray().Length;
 
                 if (obj.id > 0)
                 {

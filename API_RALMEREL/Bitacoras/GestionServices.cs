@@ -18,19 +18,19 @@ namespace API_RALMEREL.Bitacoras
 
         private async Task<int> GetNextFolio_ActualizaPrecio(int idBitacora, int idEstacion)
         {
-            int last = await _context.bita_actualiza_precios.Where(b => b.id_estacion == idEstacion && b.id_bitacora == idBitacora).MaxAsync(v => (int?)v.folio) ?? 0;
+            int last = await _context.bita_actualiza_precios.Where(b => b.id_estacion == idEstacion && b.id_bitacora == idBitacora).MaxAsync(v => v.folio) ?? 0;
             return last + 1;
         }
 
         private async Task<int> GetNextFolio_RecepcionDescargaProducto(int idBitacora, int idEstacion)
         {
-            int last = await _context.bita_recepcion_productos.Where(b => b.id_estacion == idEstacion && b.id_bitacora == idBitacora).MaxAsync(v => (int?)v.folio) ?? 0;
+            int last = await _context.bita_recepcion_productos.Where(b => b.id_estacion == idEstacion && b.id_bitacora == idBitacora).MaxAsync(v => v.folio) ?? 0;
             return last + 1;
         }
 
         private async Task<int> GetNextFolio_Dispensario(int idBitacora, int idEstacion)
         {
-            int last = await _context.bita_dispensarios.Where(b => b.id_estacion == idEstacion && b.id_bitacora == idBitacora).MaxAsync(v => (int?)v.folio) ?? 0;
+            int last = await _context.bita_dispensarios.Where(b => b.id_estacion == idEstacion && b.id_bitacora == idBitacora).MaxAsync(v => v.folio) ?? 0;
             return last + 1;
         }
 

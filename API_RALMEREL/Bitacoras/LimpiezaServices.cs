@@ -90,7 +90,7 @@ namespace API_RALMEREL.Bitacoras
             var bitaNew = new bita_reg_limpieza_varia
             {
                 id_estacion = idEstacion,
-                id_bitacora = Convert.ToInt32(idBitacora),
+                id_bitacora = idBitacora,
                 fecha_creacion = DateTime.Now,
                 modificacion = DateTime.Now,
                 folio = await GetNextFolio(idBitacora, idEstacion)

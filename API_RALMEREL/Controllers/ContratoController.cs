@@ -88,9 +88,7 @@ namespace API_RALMEREL.Controllers
                 _context.contrato_servicios.Add(contrato);
                 await _context.SaveChangesAsync();
 
-                dynamic expand = new ExpandoObject();
-
-                expand = await _contratoService.GetContratoByPDF(contrato.id);
+                dynamic expand = await _contratoService.GetContratoByPDF(contrato.id);
                 
                 return Ok(expand);
             }
@@ -128,9 +126,7 @@ namespace API_RALMEREL.Controllers
 
                 await _context.SaveChangesAsync();
 
-                dynamic expand = new ExpandoObject();
-
-                expand = await _contratoService.GetContratoByPDF(id);
+                dynamic expand = await _contratoService.GetContratoByPDF(id);
 
                 return Ok(expand);
             }
@@ -230,9 +226,7 @@ namespace API_RALMEREL.Controllers
                 _context.acta_recepcions.Add(acta);
                 await _context.SaveChangesAsync();
 
-                dynamic expand = new ExpandoObject();
-
-                expand = await _contratoService.GetActaByPDF(acta.id);
+                dynamic expand = await _contratoService.GetActaByPDF(acta.id);
 
                 return Ok(expand);
             }
@@ -268,9 +262,7 @@ namespace API_RALMEREL.Controllers
 
                 await _context.SaveChangesAsync();
 
-                dynamic expand = new ExpandoObject();
-
-                expand = await _contratoService.GetActaByPDF(id);
+                dynamic expand = await _contratoService.GetActaByPDF(id);
 
                 return Ok(expand);
             }
