@@ -41,7 +41,7 @@ namespace API_RALMEREL.Controllers
                 int idEstacion = _context.estacions.Where(e => e.email_cuenta == nom).AsNoTracking().Select(e => e.id).FirstOrDefault();
                 //Busco la bitacora base con su id.
                 bita_cbitacora? p = await _context.bita_cbitacoras.FindAsync(idBitacora);
-                if (p?.clasificacion?.ToLower() == "instrucciones de trabajo")
+                if (p?.clasificacion?.ToLower() == Clasificacion.InstruccionesTrabajo)
                 {
                     var crear = await _trabajoServices.CreateBitacora(idBitacora, idEstacion);
                     return Created("Bitacora Creada", crear);

@@ -46,7 +46,7 @@ public class BitaMantenimientoController : BaseController
             //verificando que sea de tipo mtto.
             var bita = await _context.bita_cbitacoras.FindAsync(idBitacora);
 
-            if (bita?.clasificacion?.ToLower() == "mantenimiento")
+            if (bita?.clasificacion?.ToLower() == Clasificacion.Mantenimiento)
             {
                 var result = await _mantenimientoServices.CreateBitacora(idBitacora, idEstacion);
 
