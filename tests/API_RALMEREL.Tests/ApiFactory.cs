@@ -56,7 +56,7 @@ public class ApiFactory : WebApplicationFactory<Program>
 
     public static string Unico(string prefijo) => (prefijo + Guid.NewGuid().ToString("N").ToUpper())[..13];
 
-    // Data that the staff jobs rest on: the company, the current revision of each document, an inspector,
+    // Data that the staff endpoints rest on: the company, the current revision of each document, an inspector,
     // a client with one station; returns the inspector's credential, the client's RFC and the station's id.
     public static async Task<(string credencial, string rfc, int idEstacion)> DatosBase()
     {

@@ -5,7 +5,7 @@ using Dapper;
 
 namespace API_RALMEREL.Tests.BitacorasEstacion;
 
-// Shared by the station logbook tests (own namespace so its extensions clash with no other file): forms with PNG signatures, catalog rows (ids 4100-4699, questions 'T8-').
+// Shared by the station logbook tests (own namespace so its extensions clash with no other file): forms with PNG signatures, catalog rows (ids 4100-4699, questions 'IT-' and 'LD-').
 static class Bita
 {
     public static MultipartFormDataContent Form(object campos, params string[] firmas)
@@ -22,7 +22,7 @@ static class Bita
         foreach (var p in preguntas) await db.ExecuteAsync("INSERT IGNORE INTO bita_cbita_preg_IT_MTO (id, id_bitacora, pregunta) VALUES (@p, @id, @p)", new { p, id });
     }
     public static async Task<T> Db<T>(string sql, object p) { using var db = ApiFactory.Db(); return await db.ExecuteScalarAsync<T>(sql, p); }
-    public static Task<(HttpClient client, int idEstacion)> Estacion(this ApiFactory api) => api.LoginEstacion(ApiFactory.Unico("t8") + "@localhost");
+    public static Task<(HttpClient client, int idEstacion)> Estacion(this ApiFactory api) => api.LoginEstacion(ApiFactory.Unico("b") + "@localhost");
     public static int I(this JsonElement e, string p) => e.GetProperty(p).GetInt32();
     public static string? S(this JsonElement e, string p) => e.GetProperty(p).GetString();
     public static IEnumerable<T> Cada<T>(this JsonElement e, Func<JsonElement, T> f) => e.EnumerateArray().Select(f);
@@ -56,7 +56,7 @@ public class BitaLimpiezaTests(ApiFactory api)
     [Fact]
     public async Task Un_periodo_de_limpieza_diaria_tiene_siete_dias_con_respuestas_en_falso_que_se_contestan_y_firman()
     {
-        await Bita.Catalogo(4101, "limpieza", "T8-LD-1", "T8-LD-2");
+        await Bita.Catalogo(4101, "limpieza", "LD-1", "LD-2");
         var (c, est) = await api.Estacion();
         var reg = (await c.PostAsJsonAsync(R + "createPeriodoLimpiezaDiario", new { id_bitacora = 4101, fecha_operacion = "2026-03-02T00:00:00", fecha_final = "2026-03-08T00:00:00" }).Json())[0];
         Assert.Equal(1, reg.I("folio"));
@@ -87,7 +87,7 @@ public class BitaLimpiezaTests(ApiFactory api)
     [Fact]
     public async Task Una_estacion_no_lee_ni_cambia_la_limpieza_diaria_de_otra()
     {
-        await Bita.Catalogo(4101, "limpieza", "T8-LD-1", "T8-LD-2");
+        await Bita.Catalogo(4101, "limpieza", "LD-1", "LD-2");
         var (a, _) = await api.Estacion();
         var (b, _) = await api.Estacion();
         object Periodo() => new { id_bitacora = 4101, fecha_operacion = "2026-03-02T00:00:00", fecha_final = "2026-03-08T00:00:00" };

@@ -22,7 +22,7 @@ public class BitacorasCuentaTests(ApiFactory api)
     public async Task El_administrador_crea_activa_y_desactiva_la_cuenta_de_bitacoras_de_una_estacion()
     {
         using var db = ApiFactory.Db();
-        await db.ExecuteAsync("INSERT IGNORE INTO bita_cbitacoras (id, clave_bita, nom_bita, clasificacion) VALUES (3000, 'T6-3000', 'Limpieza T6', 'limpieza'), (3001, 'T6-3001', 'Firmas T6', 'mantenimiento')");
+        await db.ExecuteAsync("INSERT IGNORE INTO bita_cbitacoras (id, clave_bita, nom_bita, clasificacion) VALUES (3000, '3000', 'Limpieza', 'limpieza'), (3001, '3001', 'Firmas', 'mantenimiento')");
         var (_, rfc, id) = await ApiFactory.DatosBase();
         var admin = await api.Login();
         var email = ApiFactory.Unico("c") + "@localhost";
@@ -44,7 +44,7 @@ public class BitacorasCuentaTests(ApiFactory api)
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync(U("desactivarAccount"))).StatusCode);
         Assert.False(await db.ExecuteScalarAsync<bool>("SELECT isActivate FROM estacion WHERE id = @id", new { id }));
         var bitacoras = (await admin.GetAsync("api/Bitacoras/getBitacoras").Json()).EnumerateArray().Select(b => b.GetProperty("clave_bita").GetString());
-        Assert.Equal(2, bitacoras.Count(c => c is "T6-3000" or "T6-3001"));
+        Assert.Equal(2, bitacoras.Count(c => c is "3000" or "3001"));
     }
 
     [Fact]

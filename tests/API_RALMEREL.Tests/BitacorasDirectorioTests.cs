@@ -11,7 +11,7 @@ public class BitacorasDirectorioTests(ApiFactory api)
     async Task<(HttpClient client, int id)> Estacion()
     {
         using var db = ApiFactory.Db();
-        await db.ExecuteAsync("INSERT IGNORE INTO bita_cbitacoras (id, clave_bita, nom_bita, clasificacion) VALUES (3002, 'T6-3002', 'Directorio T6', 'gestion')");
+        await db.ExecuteAsync("INSERT IGNORE INTO bita_cbitacoras (id, clave_bita, nom_bita, clasificacion) VALUES (3002, '3002', 'Directorio', 'gestion')");
         return await api.LoginEstacion(ApiFactory.Unico("d") + "@localhost");
     }
 

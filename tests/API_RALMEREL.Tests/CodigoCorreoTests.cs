@@ -7,7 +7,7 @@ using Dapper;
 
 namespace API_RALMEREL.Tests;
 
-// Jobs that mail a code (through the SMTP stand-in) or look up a postal code (through the DIPOMEX stand-in).
+// Endpoints that mail a code (through the SMTP stand-in) or look up a postal code (through the DIPOMEX stand-in).
 [Collection("api")]
 public class CodigoCorreoTests(ApiFactory api)
 {
